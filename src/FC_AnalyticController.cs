@@ -579,7 +579,7 @@ public class FC_AnalyticController : MonoBehaviour
     /// </summary>
     public void OnButtonPressed(BUTTON_NAME btnName)
     {
-        if (btnName == BUTTON_NAME.PLAY)
+        if (btnName == BUTTON_NAME.btnStartGame)
         {
             BtnPressedPerSession_StartGame++;
         }

@@ -380,7 +380,7 @@ public class FC_RaceMotor : MonoBehaviour {
             }
             for (int i = 0; i < back_wheels.Length; i++)
             {
-                if (carWheelDrive == CAR_WHEEL_DRIVE.FOUR_WHEEL_DRIVE || carWheelDrive == CAR_WHEEL_DRIVE.BACK_WHEEL_DRIVE)
+                if (carWheelDrive == CAR_WHEEL_DRIVE.FOUR_WHEEL_DRIVE || carWheelDrive == CAR_WHEEL_DRIVE.REAR_WHEEL_DRIVE)
                 {
                     back_wheels[i].motorTorque = currentEnginePower;
                 }

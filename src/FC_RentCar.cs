@@ -60,8 +60,11 @@ public class FC_RentCar : MonoBehaviour {
 
 	void ShowRent(){
 		
-		// An empty id means every Elite and Unique car is unlocked, so there is nothing to offer.
+		// An empty id means every Elite and Unique car is unlocked, so there is nothing to offer;
+		// the transition still ends here.
 		if(GetCarID() == string.Empty){
+			FC_Event.OnHandleUI_ScreenTransition_Hide();
+			FC_Event.OnToogleBackKey(true);
 			return;
 		}
 

@@ -305,7 +305,7 @@ public class GachaController : MonoBehaviour
 		for (int i = 0; i < l; i++)
 		{
 			if (PlayerProgress.Instance.AvailableCars[i].Car_Rarity == carType
-			    && PlayerProgress.Instance.AvailableCars[i].Car_UnlockType != "INSTALL_APPS")
+			    && PlayerProgress.Instance.AvailableCars[i].Car_Unlock_Case != CAR_UNLOCK_CASE.INSTALL_APPS)
 			{
 				carList.Add(PlayerProgress.Instance.AvailableCars[i]);
 			}

@@ -159,17 +159,19 @@ public class PlatformController : MonoBehaviour {
 	/// video.
 	/// </summary>
 	void OnEnable(){
-		FC_Event.OnShowKadoSakuE += ShowKadoSaku;
+		FC_Event.OnShowTorroRixE += ShowKadoSaku;
 		FC_Event.OnShowAdsE += ShowAds;
 		FC_Event.OnResetGameE += CacheRewardVideo;
 		FC_Event.OnShowRewardAdsE += ShowRewardVideo;
+		FC_Event.OnGameEndedE += SumbitToLeaderboard;
 	}
 
 	void OnDisable(){
-		FC_Event.OnShowKadoSakuE -= ShowKadoSaku;
+		FC_Event.OnShowTorroRixE -= ShowKadoSaku;
 		FC_Event.OnShowAdsE -= ShowAds;
 		FC_Event.OnResetGameE -= CacheRewardVideo;
 		FC_Event.OnShowRewardAdsE -= ShowRewardVideo;
+		FC_Event.OnGameEndedE -= SumbitToLeaderboard;
 	}
 
 	void Awake(){

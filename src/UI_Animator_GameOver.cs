@@ -61,6 +61,9 @@ public class UI_Animator_GameOver : MonoBehaviour {
       	btnShare.onClick.AddListener(_OnShareBtn);
 		btnLogin.onClick.AddListener(Login);
 		btnReward.onClick.AddListener(Reward);
+		btnGoToGacha.GetComponent<Button>().onClick.AddListener(GoToGacha);
+		btnGoToAds.GetComponent<Button>().onClick.AddListener(WatchVideoForCoins);
+		btnFreeMoney.GetComponent<Button>().onClick.AddListener(ClaimFreeMoney);
 
 		shareFB.onClick.AddListener(delegate
 		{
@@ -321,6 +324,34 @@ public class UI_Animator_GameOver : MonoBehaviour {
         SetupGachaMenu();
     }
 
+    void GoToGacha()
+    {
+        FC_AnalyticController.Instance.OnButtonPressed(BUTTON_NAME.btnGotToGacha);
+        FC_SceneManager.Instance.GoToScene(Views.VIEW_GACHA);
+    }
+
+    /// <summary>
+    /// The coins come with the video's reward; a video closed early gives nothing.
+    /// </summary>
+    void WatchVideoForCoins()
+    {
+        FC_Event.OnShowRewardAds(delegate
+        {
+            int coins = PlayerProgress.Instance.GetRewardCoins;
+            FC_Event.OnGetMoney(coins);
+            FC_AnalyticController.Instance.OnAnalytic_T05(FC_AnalyticController.TRANSACTION_STATE_EARN, coins, FC_AnalyticController.TRANSACTION_TRANSFER_AT_VIDEO_ADS);
+            FC_AnalyticController.Instance.OnAnalytic_T10(FC_AnalyticController.VIDEO_SHOWN_AT_FREE_COINS);
+        });
+    }
+
+    void ClaimFreeMoney()
+    {
+        int coins = PlayerProgress.Instance.GetRewardCoins;
+        FC_Event.OnGetMoney(coins);
+        FC_AnalyticController.Instance.OnAnalytic_T05(FC_AnalyticController.TRANSACTION_STATE_EARN, coins, FC_AnalyticController.TRANSACTION_TRANSFER_AT_FREE_COIN);
+        PlayerProgress.Instance.ResetFreeMoney();
+    }
+
     void DisableLineAdsBtn()
     {
         btnGoToAds.SetActive(false);
@@ -342,7 +373,7 @@ public class UI_Animator_GameOver : MonoBehaviour {
 
 	void Reward()
 	{
-		FC_Event.OnShowKadoSaku();
+		FC_Event.OnShowTorroRix();
 		FC_AnalyticController.Instance.OnAnalytic_T06("result_login");
 	}
 }

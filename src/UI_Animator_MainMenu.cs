@@ -30,6 +30,10 @@ public class UI_Animator_MainMenu : MonoBehaviour
 
     private void Start() {
         btnAchievement.onClick.AddListener(ShowAchievementListGPGS);
+        btnStart.onClick.AddListener(StartGame);
+        btnGarrage.GetComponent<Button>().onClick.AddListener(GoToGarage);
+        btnKadoSaku.GetComponent<Button>().onClick.AddListener(ShowKadoSaku);
+        btnSettings.GetComponent<Button>().onClick.AddListener(FC_Event.OnHandleUI_Settings_Show);
     }
 
     public void ShowWindow()
@@ -132,5 +136,20 @@ public class UI_Animator_MainMenu : MonoBehaviour
 
     void ShowAchievementListGPGS() {
         PlatformController.ShowGPGSAchievement();
+    }
+
+    void StartGame() {
+        FC_AnalyticController.Instance.OnButtonPressed(BUTTON_NAME.btnStartGame);
+        FC_Event.StartGame();
+    }
+
+    void GoToGarage() {
+        FC_AnalyticController.Instance.OnButtonPressed(BUTTON_NAME.btnGarage);
+        FC_SceneManager.Instance.GoToScene(Views.VIEW_GARAGE);
+    }
+
+    void ShowKadoSaku() {
+        FC_AnalyticController.Instance.OnButtonPressed(BUTTON_NAME.btnKadosaku);
+        FC_Event.OnShowTorroRix();
     }
 }

@@ -1,0 +1,105 @@
+// The start: does Unity's part for the game's scripts. It builds the two scenes (Scenes.cs), opens the splash scene
+// and runs the player loop, taking a player's taps and keys as typed commands (see README.md).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		bool debug = args.Contains("--debug");
+		string file = args.FirstOrDefault(a => a != "--debug");
+		TextReader input = file != null ? new StreamReader(file) : Console.In;
+
+		Scenes.Register(debug);
+		UnityHost.LoadScene(0);
+
+		string line;
+		while (!UnityHost.QuitRequested && (line = input.ReadLine()) != null)
+		{
+			int comment = line.IndexOf('#');
+			if (comment >= 0) line = line.Substring(0, comment);
+			string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Console.WriteLine("> " + string.Join(" ", words));
+			try
+			{
+				if (!Run(words)) break;
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("bad command: " + e.Message);
+			}
+		}
+		UnityHost.Quit();
+		return 0;
+	}
+
+	// One command; false ends the program.
+	static bool Run(string[] words)
+	{
+		switch (words[0])
+		{
+			case "wait": UnityHost.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "click": Console.WriteLine(Click(words[1])); UnityHost.Step(); break;
+			case "down": UnityHost.KeyDown(Enum.Parse<KeyCode>(words[1])); UnityHost.Step(); break;
+			case "up": UnityHost.KeyUp(Enum.Parse<KeyCode>(words[1])); UnityHost.Step(); break;
+			case "drag": Console.WriteLine(Drag(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture))); UnityHost.Step(); break;
+			case "screen": Console.Write(Screen()); break;
+			case "pause": UnityHost.Pause(true); break;
+			case "resume": UnityHost.Pause(false); UnityHost.Step(); break;
+			case "quit": return false;
+			default: Console.WriteLine("unknown command: " + words[0]); break;
+		}
+		return true;
+	}
+
+	static GameObject Find(string name)
+	{
+		var all = UnityHost.AllObjects.Where(go => go.name == name).ToList();
+		return all.FirstOrDefault(go => go.activeInHierarchy) ?? all.FirstOrDefault();
+	}
+
+	// A tap on the Button whose GameObject has this name.
+	public static string Click(string name)
+	{
+		GameObject go = Find(name);
+		Button button = go != null ? go.GetComponent<Button>() : null;
+		if (button == null) return "no button " + name;
+		if (!go.activeInHierarchy) return name + " is not shown";
+		if (!button.IsInteractable()) return name + " is not interactable";
+		button.OnPointerClick(new PointerEventData(null));
+		return "tapped " + name;
+	}
+
+	// A drag of the ScrollRect with this name to a horizontal position, with the drag handlers on its object.
+	public static string Drag(string name, float x)
+	{
+		GameObject go = Find(name);
+		ScrollRect scroll = go != null ? go.GetComponent<ScrollRect>() : null;
+		if (scroll == null || !go.activeInHierarchy) return "no scroll view " + name;
+		var data = new PointerEventData(null);
+		foreach (var handler in go.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(data);
+		scroll.horizontalNormalizedPosition = x;
+		foreach (var handler in go.GetComponents<IEndDragHandler>()) handler.OnEndDrag(data);
+		return "dragged " + name + " to " + x;
+	}
+
+	// What the screen shows: each active Text and each active, interactable Button.
+	public static string Screen()
+	{
+		var text = new System.Text.StringBuilder();
+		foreach (GameObject go in UnityHost.AllObjects.Where(o => o.activeInHierarchy))
+		{
+			Text label = go.GetComponent<Text>();
+			if (label != null && label.enabled && label.text != "") text.AppendLine("  text   " + go.name + ": " + label.text.Replace("\n", " | "));
+			Button button = go.GetComponent<Button>();
+			if (button != null && button.enabled && button.IsInteractable()) text.AppendLine("  button " + go.name);
+		}
+		return text.ToString();
+	}
+}

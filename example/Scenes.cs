@@ -1,0 +1,142 @@
+// The scenes as the scene files would hold them, built in code: registration, resources and the small builders
+// that repeat. The splash scene is in SplashScene.cs, the main scene in the MainScene*.cs files.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	public const string Splash = "00_SplashScreen";
+	public const string Main = "01_MainGame";
+
+	/// <summary>
+	/// Registers both scenes and the resources; with debug the splash opens the debug settings window.
+	/// </summary>
+	public static void Register(bool debug)
+	{
+		UnityHost.RegisterScene(Splash, () => BuildSplashScene(debug));
+		UnityHost.RegisterScene(Main, BuildMainScene);
+		RegisterResources();
+	}
+
+	#region Builders
+	/// <summary>
+	/// A TextAsset read from the game's data folder (src/Data, copied beside the program).
+	/// </summary>
+	public static TextAsset Data(string file)
+	{
+		return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file)));
+	}
+
+	public static GameObject Obj(string name, Transform parent, bool active = true)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		return go;
+	}
+
+	/// <summary>
+	/// A UI object: a GameObject with a RectTransform.
+	/// </summary>
+	public static GameObject Ui(string name, Transform parent, bool active = true)
+	{
+		var go = new GameObject(name, typeof(RectTransform));
+		if (parent != null) go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		return go;
+	}
+
+	public static T Add<T>(GameObject go) where T : Component
+	{
+		return go.AddComponent<T>();
+	}
+
+	public static Text Label(string name, Transform parent, string text = "", bool active = true)
+	{
+		var label = Add<Text>(Ui(name, parent, active));
+		label.text = text;
+		return label;
+	}
+
+	public static Image Img(string name, Transform parent, bool active = true)
+	{
+		return Add<Image>(Ui(name, parent, active));
+	}
+
+	/// <summary>
+	/// A Button on an Image; onClick is what the scene wires to a public method.
+	/// </summary>
+	public static Button Btn(string name, Transform parent, UnityAction onClick = null, bool active = true)
+	{
+		var button = Add<Button>(Img(name, parent, active).gameObject);
+		if (onClick != null) button.onClick.AddListener(onClick);
+		return button;
+	}
+
+	/// <summary>
+	/// Slides the object itself between hidePost and showPost; starts hidden.
+	/// </summary>
+	public static UI_ScrollerRect Scroller(GameObject go)
+	{
+		var scroller = Add<UI_ScrollerRect>(go);
+		scroller.rect_to_scroll = (RectTransform)go.transform;
+		scroller.showPost = Vector2.zero;
+		scroller.hidePost = new Vector2(0f, -400f);
+		scroller.rect_to_scroll.anchoredPosition = scroller.hidePost;
+		go.SetActive(false);
+		return scroller;
+	}
+
+	/// <summary>
+	/// Scales the object itself between 0 and 1; starts hidden.
+	/// </summary>
+	public static UI_ScallerRect Scaler(GameObject go)
+	{
+		var scaler = Add<UI_ScallerRect>(go);
+		scaler.rect_to_scroll = (RectTransform)go.transform;
+		go.transform.localScale = Vector3.zero;
+		go.SetActive(false);
+		return scaler;
+	}
+
+	/// <summary>
+	/// Fades and scales the object itself through its CanvasGroup; starts hidden.
+	/// </summary>
+	public static UI_FadeAndScalle FadeScale(GameObject go)
+	{
+		var fader = Add<UI_FadeAndScalle>(go);
+		fader.canvasToFade = Add<CanvasGroup>(go);
+		go.SetActive(false);
+		return fader;
+	}
+
+	/// <summary>
+	/// Fades the object itself through its CanvasGroup; starts hidden.
+	/// </summary>
+	public static UI_CanvasFader CanvasFader(GameObject go)
+	{
+		var fader = Add<UI_CanvasFader>(go);
+		fader.canvasToFade = Add<CanvasGroup>(go);
+		fader.canvasToFade.alpha = 0f;
+		go.SetActive(false);
+		return fader;
+	}
+
+	/// <summary>
+	/// Fades the Image on the object itself; starts hidden.
+	/// </summary>
+	public static UI_ImageFader ImageFader(GameObject go)
+	{
+		var fader = Add<UI_ImageFader>(go);
+		fader.imageToFade = go.GetComponent<Image>() ?? Add<Image>(go);
+		fader.hideAlpha = 0f;
+		fader.showAlpha = 1f;
+		fader.animTime = 0.2f;
+		go.SetActive(false);
+		return fader;
+	}
+	#endregion
+}

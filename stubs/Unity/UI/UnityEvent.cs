@@ -1,0 +1,26 @@
+// Stand-in for the Unity engine's UnityEvent and UnityAction (UnityEngine.Events), written from the game's calls; not Unity's code.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	/// <summary>
+	/// Listeners added at run time, called in the order they were added. A listener added or removed
+	/// during Invoke takes effect from the next Invoke. An exception from a listener goes to the caller.
+	/// </summary>
+	public class UnityEvent
+	{
+		private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+				if (call != null) call();
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>
+/// PlayerProgress's rules, through the splash scene's kept managers.
+/// </summary>
+public class ProgressTests
+{
+	static PlayerProgress NewProgress(bool keepSave = false)
+	{
+		GameWorld.Start(keepSave);
+		return PlayerProgress.Instance;
+	}
+
+	[Fact]
+	public void NewDataHasTheDefaultCarAndIsFoundAgainAtTheNextStart()
+	{
+		PlayerProgress progress = NewProgress();
+		Assert.Equal(GameParam.DEFAULT_CAR_ID, progress.progressData.CurrentCarID);
+		Assert.Equal(new List<string> { "Car_001" }, progress.progressData.UnlockedCar);
+		Assert.Equal(100, progress.GetCurrentMoney);
+
+		progress.AddMoney(50);
+		progress.UnlockCar("Car_003");
+		progress = NewProgress(keepSave: true);
+
+		Assert.Equal(150, progress.GetCurrentMoney);
+		Assert.Contains("Car_003", progress.progressData.UnlockedCar);
+	}
+
+	[Fact]
+	public void UnlockingAndMoneyFollowTheirRules()
+	{
+		PlayerProgress progress = NewProgress();
+		int unlockEvents = 0;
+		FC_Event.CarUnlockHandler count = id => unlockEvents++;
+		FC_Event.OnCarUnlockE += count;
+		progress.UnlockCar("Car_002");
+		progress.UnlockCar("Car_002");
+		FC_Event.OnCarUnlockE -= count;
+		Assert.Equal(1, unlockEvents);
+		Assert.Equal(2, progress.progressData.UnlockedCar.Count);
+
+		progress.AddMoney(0);
+		progress.AddMoney(-5);
+		Assert.True(progress.IsCanBuyGacha);
+		progress.SubstractMoney();
+		Assert.Equal(0, progress.GetCurrentMoney);
+		Assert.False(progress.IsCanBuyGacha);
+	}
+
+	[Fact]
+	public void FreeCoinsStepThroughThePeriodsAndCountDown()
+	{
+		PlayerProgress progress = NewProgress();
+		var left = new List<double>();
+		for (int i = 0; i < 4; i++)
+		{
+			progress.ResetFreeMoney();
+			left.Add(progress.progressData.LeftTime);
+		}
+		Assert.Equal(new List<double> { 300, 600, 1800, 1800 }, left);
+
+		progress.progressData.LeftTime = 300;
+		progress.progressData.LastTimeLogin = DateTime.Now.AddSeconds(-100).ToString();
+		progress.SetRewardTime(false);
+		Assert.False(progress.isFreeMoneyReady);
+		Assert.InRange(progress.progressData.LeftTime, 198, 201);
+		Assert.StartsWith("03:", progress.getTimeLeft);
+
+		progress.progressData.LastTimeLogin = DateTime.Now.AddSeconds(-250).ToString();
+		progress.SetRewardTime(false);
+		Assert.True(progress.isFreeMoneyReady);
+	}
+
+	[Fact]
+	public void TheRentTimerCountsDownFromRentTime()
+	{
+		PlayerProgress progress = NewProgress();
+		progress.ResetRentCarTime();
+		Assert.Equal(GameParam.RentTime * 60, progress.progressData.RentCarTimer);
+
+		progress.UpdateRentCarTime(100);
+		Assert.False(progress.IsRentReady);
+		Assert.Equal(GameParam.RentTime * 60 - 100, progress.progressData.RentCarTimer);
+
+		progress.UpdateRentCarTime(GameParam.RentTime * 60);
+		Assert.True(progress.IsRentReady);
+	}
+
+	[Fact]
+	public void RestoredStoreIdsUnlockTheirCarsAndNamesReadWithSpaces()
+	{
+		PlayerProgress progress = NewProgress();
+		progress.RestorePurchase(new List<string> { "com.smashydashy.car.004" });
+		Assert.Contains("Car_004", progress.progressData.UnlockedCar);
+		Assert.Equal("car.004", progress.GetCurrentCarID_IAP("Car_004"));
+
+		Assert.Equal("Armored Truck", progress.GetCarName("Car_004"));
+		Assert.Equal(string.Empty, progress.GetCarName("Car_999"));
+	}
+}
