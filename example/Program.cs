@@ -17,6 +17,7 @@ public static class Program
 
 		Scenes.Register(debug);
 		UnityHost.LoadScene(0);
+		UnityHost.Step();
 
 		string line;
 		while (!UnityHost.QuitRequested && (line = input.ReadLine()) != null)
@@ -72,7 +73,9 @@ public static class Program
 		if (button == null) return "no button " + name;
 		if (!go.activeInHierarchy) return name + " is not shown";
 		if (!button.IsInteractable()) return name + " is not interactable";
-		button.OnPointerClick(new PointerEventData(null));
+		// As Unity's event system does, an exception in a listener is logged and the app goes on.
+		try { button.OnPointerClick(new PointerEventData(null)); }
+		catch (Exception e) { Debug.LogException(e); }
 		return "tapped " + name;
 	}
 
@@ -85,6 +88,8 @@ public static class Program
 		var data = new PointerEventData(null);
 		foreach (var handler in go.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(data);
 		scroll.horizontalNormalizedPosition = x;
+		// The finger rests a frame at the new position before it lifts.
+		UnityHost.Step();
 		foreach (var handler in go.GetComponents<IEndDragHandler>()) handler.OnEndDrag(data);
 		return "dragged " + name + " to " + x;
 	}

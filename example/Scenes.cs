@@ -2,6 +2,7 @@
 // that repeat. The splash scene is in SplashScene.cs, the main scene in the MainScene*.cs files.
 using System;
 using System.IO;
+using KadoSaku.Api;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -19,6 +20,13 @@ public static partial class Scenes
 		UnityHost.RegisterScene(Splash, () => BuildSplashScene(debug));
 		UnityHost.RegisterScene(Main, BuildMainScene);
 		RegisterResources();
+
+		// What the stand-in KadoSaku server holds: the first-login achievement and the score tiers.
+		KSServer.AddAchievement("57428d1b7273f0e568f56b99", "first_login", 50);
+		KSServer.AddAchievement("574289897273f0e568f56b8d", "score_10", 10);
+		KSServer.AddAchievement("57428adb7273f0e568f56b90", "score_25", 25);
+		KSServer.AddAchievement("57428bb57273f0e568f56b93", "score_50", 50);
+		KSServer.AddAchievement("57428cbf7273f0e568f56b96", "score_100", 100);
 	}
 
 	#region Builders
@@ -33,7 +41,7 @@ public static partial class Scenes
 	public static GameObject Obj(string name, Transform parent, bool active = true)
 	{
 		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent, false);
+		if (parent != null) go.transform.SetParent(parent);
 		go.SetActive(active);
 		return go;
 	}
@@ -43,9 +51,8 @@ public static partial class Scenes
 	/// </summary>
 	public static GameObject Ui(string name, Transform parent, bool active = true)
 	{
-		var go = new GameObject(name, typeof(RectTransform));
-		if (parent != null) go.transform.SetParent(parent, false);
-		go.SetActive(active);
+		GameObject go = Obj(name, parent, active);
+		go.AddComponent<RectTransform>();
 		return go;
 	}
 

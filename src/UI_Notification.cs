@@ -16,6 +16,8 @@ public class UI_Notification : MonoBehaviour
 	public float popTime = 2f;
 
 	private Action closeCallback;
+	private Action closingCallback;
+	private bool isClosing;
 	private Sequence popSeq;
 
 	void OnEnable()
@@ -56,13 +58,19 @@ public class UI_Notification : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A line already showing only takes the new message.
+	/// A line already showing only takes the new message; a line still closing is closed at once,
+	/// with its callback, so the new message shows.
 	/// </summary>
 	void ShowLine(string msg, Action callback)
 	{
 		if (popSeq != null && popSeq.IsActive())
 		{
 			popSeq.Kill();
+		}
+		if (isClosing)
+		{
+			notifLine.InstantHide();
+			OnCloseComplete();
 		}
 		closeCallback = callback;
 		btnCloseNotif.interactable = false;
@@ -73,8 +81,20 @@ public class UI_Notification : MonoBehaviour
 	void CloseNotif()
 	{
 		btnCloseNotif.interactable = false;
-		Action callback = closeCallback;
+		closingCallback = closeCallback;
 		closeCallback = null;
-		notifLine.HideThis(callback);
+		isClosing = true;
+		notifLine.HideThis(OnCloseComplete);
+	}
+
+	void OnCloseComplete()
+	{
+		isClosing = false;
+		Action callback = closingCallback;
+		closingCallback = null;
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 }

@@ -19,7 +19,7 @@ namespace DG.Tweening
 			return new Tweener(null, duration, () =>
 			{
 				float start = getter();
-				return e => setter(start + (endValue - start) * e);
+				return e => setter(Lerp(start, endValue, e));
 			});
 		}
 
@@ -60,6 +60,12 @@ namespace DG.Tweening
 			foreach (Tween t in tweens.ToArray())
 				if (t.active && t.parent == null && t.updateType == type)
 					t.Goto(t.position + (t.isIndependentUpdate ? unscaledDt : dt));
+		}
+
+		// Exact end value at e = 1.
+		internal static float Lerp(float start, float end, float e)
+		{
+			return e == 1f ? end : start + (end - start) * e;
 		}
 
 		internal static float Evaluate(Ease ease, float t)

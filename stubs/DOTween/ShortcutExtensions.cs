@@ -13,7 +13,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				Vector3 start = target.localScale;
-				return e => target.localScale = start + (endValue - start) * e;
+				return e => target.localScale = e == 1f ? endValue : start + (endValue - start) * e;
 			});
 		}
 
@@ -27,7 +27,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				float start = target.localScale.y;
-				return e => { Vector3 s = target.localScale; s.y = start + (endValue - start) * e; target.localScale = s; };
+				return e => { Vector3 s = target.localScale; s.y = DOTween.Lerp(start, endValue, e); target.localScale = s; };
 			});
 		}
 
@@ -81,7 +81,7 @@ namespace DG.Tweening
 				Vector2 start = target.anchoredPosition;
 				return e =>
 				{
-					Vector2 v = start + (endValue - start) * e;
+					Vector2 v = e == 1f ? endValue : start + (endValue - start) * e;
 					target.anchoredPosition = snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
 				};
 			});
@@ -92,7 +92,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				float start = target.anchoredPosition.x;
-				return e => target.anchoredPosition = new Vector2(start + (endValue - start) * e, target.anchoredPosition.y);
+				return e => target.anchoredPosition = new Vector2(DOTween.Lerp(start, endValue, e), target.anchoredPosition.y);
 			});
 		}
 
@@ -101,7 +101,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				float start = target.anchoredPosition.y;
-				return e => target.anchoredPosition = new Vector2(target.anchoredPosition.x, start + (endValue - start) * e);
+				return e => target.anchoredPosition = new Vector2(target.anchoredPosition.x, DOTween.Lerp(start, endValue, e));
 			});
 		}
 
@@ -110,7 +110,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				float start = target.color.a;
-				return e => { Color c = target.color; c.a = start + (endValue - start) * e; target.color = c; };
+				return e => { Color c = target.color; c.a = DOTween.Lerp(start, endValue, e); target.color = c; };
 			});
 		}
 
@@ -119,7 +119,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, () =>
 			{
 				float start = target.alpha;
-				return e => target.alpha = start + (endValue - start) * e;
+				return e => target.alpha = DOTween.Lerp(start, endValue, e);
 			});
 		}
 	}

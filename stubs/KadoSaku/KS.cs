@@ -4,7 +4,8 @@
 // - the auto-login attempt started by TTCore.Init ends 0.5 s later, without an account (unless already logged in);
 // - every view (login, reward, leaderboard, achievement result) raises onViewStateChangedEvent(true) when it opens and
 //   closes by itself 1 s later with onViewStateChangedEvent(false); the login view logs in just before it closes
-//   (answers success, then raises onLoginEvent, then the view-state false).
+//   (answers success, then raises onLoginEvent, then the view-state false), and so does the reward view for a player
+//   who is not logged in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -92,13 +93,16 @@ namespace KadoSaku.Api
 
 			public static void ShowLoginView(KadoSakuDelegate<IActionResult> callback)
 			{
-				OpenView("login", () => {
-					isLogin = true;
-					Log("Logged in");
-					Answer(callback, KSResult.Ok());
-					if (onLoginEvent != null)
-						onLoginEvent(KSResult.Ok());
-				});
+				OpenView("login", () => LogIn(callback));
+			}
+
+			internal static void LogIn(KadoSakuDelegate<IActionResult> callback)
+			{
+				isLogin = true;
+				Log("Logged in");
+				Answer(callback, KSResult.Ok());
+				if (onLoginEvent != null)
+					onLoginEvent(KSResult.Ok());
 			}
 
 			internal static void Reset()
@@ -166,9 +170,10 @@ namespace KadoSaku.Api
 
 		public static class Reward
 		{
+			/// <summary>The platform view asks a player who is not logged in to log in there first.</summary>
 			public static void ShowView()
 			{
-				OpenView("reward", null);
+				OpenView("reward", isLogin ? (Action)null : () => Authentication.LogIn(null));
 			}
 		}
 

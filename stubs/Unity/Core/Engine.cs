@@ -280,6 +280,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (!mb.destroyed && mb.awoken && mb.enabled && mb.go.activeInHierarchy) Send(mb, "OnDisable");
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear();
 			behaviours.Clear();

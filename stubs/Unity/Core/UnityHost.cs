@@ -62,11 +62,24 @@ namespace UnityEngine
 			get { return Engine.objects.FindAll(go => !go.destroyed && !go.transform.root.gameObject.isAsset); }
 		}
 
-		// Tears the world down for a fresh start: objects (no messages), scenes, resources, logs, clock, input, Random, PlayerPrefs cache.
+		// Tears the world down for a fresh start: objects (OnDisable only, so handlers of static events are removed), scenes,
+		// resources, logs, clock, input, Random, PlayerPrefs cache, and the state the other stand-ins keep.
 		public static void Reset()
 		{
 			Engine.Reset();
 			Physics.Reset();
+			DG.Tweening.DOTween.Reset();
+			UniRx.MainThreadDispatcher.Reset();
+			AndroidJavaClass.Reset();
+			Touchten.Ads.TTAds.Reset();
+			Fentaza.Analytics.TTAnalytics.Reset();
+			Fentaza.IAP.TTIAP.Reset();
+			Touchten.Social.TTSocial.Reset();
+			Fentaza.PackageChecker.PackageChecker.Reset();
+			KadoSaku.Api.KS.Reset();
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			AudioController.Reset();
+			Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake.Reset();
 			Resources.assets.Clear();
 			Logs.Clear();
 			OpenedUrls.Clear();

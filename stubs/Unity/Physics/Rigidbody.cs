@@ -35,6 +35,7 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get { return angVel; } set { angVel = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
+		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public Vector3 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }

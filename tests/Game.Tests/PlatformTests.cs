@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Fentaza.Analytics;
+using KadoSaku.Api;
+using Newtonsoft.Json;
+using Xunit;
+
+/// <summary>
+/// The analytics day count and counters, and PlatformController's ad rotation and score tiers.
+/// </summary>
+public class PlatformTests
+{
+	static void StartWithLastSession(int daysAgo, int streak)
+	{
+		GameWorld.Start();
+		AnalyticSaveData data = FC_AnalyticController.Instance.analyticSaveData;
+		data.AnalyticSaveData_LastSessionDate = DateTime.Now.Date.AddDays(-daysAgo).ToString();
+		data.AnalyticSaveData_ConsecutiveDayCount = streak;
+		data.AnalyticSaveData_PlaySessionToday = 4;
+		ObscuredPrefs.SetString("JSON_Analytic_SaveData", JsonConvert.SerializeObject(data));
+		ObscuredPrefs.Save();
+		GameWorld.Start(keepSave: true);
+	}
+
+	[Fact]
+	public void TheDayStreakGrowsTheNextDayAndRestartsAfterAGap()
+	{
+		StartWithLastSession(1, 2);
+		AnalyticSaveData data = FC_AnalyticController.Instance.analyticSaveData;
+		Assert.Equal(3, data.AnalyticSaveData_ConsecutiveDayCount);
+		Assert.Equal(1, data.AnalyticSaveData_PlaySessionToday);
+		Assert.Equal(1, data.AnalyticSaveData_TotalDaySinceInstalled);
+
+		StartWithLastSession(3, 2);
+		data = FC_AnalyticController.Instance.analyticSaveData;
+		Assert.Equal(0, data.AnalyticSaveData_ConsecutiveDayCount);
+		Assert.Equal(3, data.AnalyticSaveData_TotalDaySinceInstalled);
+
+		StartWithLastSession(0, 2);
+		Assert.Equal(2, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_ConsecutiveDayCount);
+		Assert.Equal(4, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_PlaySessionToday);
+	}
+
+	[Fact]
+	public void EachEventCountsOnceAndOnlyAfterTheCoreInit()
+	{
+		GameWorld.Start();
+		FC_AnalyticController.Instance.OnAnalytic_T02("btnStartGame");
+		Assert.Empty(TTAnalytics.SentEvents);
+
+		PlayerProgress.Instance.isTTCoreInit = true;
+		FC_AnalyticController.Instance.OnAnalytic_T01();
+		FC_AnalyticController.Instance.OnAnalytic_T02("btnStartGame");
+		Assert.Equal(new[] { "userIdentifier", "clickLog" }, TTAnalytics.SentEvents.Select(e => e.Key));
+		Assert.Equal(new object[] { 1, 2 }, TTAnalytics.SentEvents.Select(e => e.Value["eventCounter"]));
+		Assert.Equal(1, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_TotalAppSession);
+	}
+
+	[Fact]
+	public void AdsRotateNothingNothingInterstitialInterstitialVideo()
+	{
+		GameWorld.Start();
+		PlayerProgress.Instance.isTTCoreInit = true;
+		var shown = new List<string>();
+		for (int i = 0; i < 5; i++)
+		{
+			int logs = UnityEngine.UnityHost.Logs.Count;
+			FC_Event.OnShowAds();
+			string show = UnityEngine.UnityHost.Logs.Skip(logs).FirstOrDefault(line => line.Contains("Ads: Show"));
+			shown.Add(show == null ? "-" : show.Substring(show.IndexOf("Ads: Show") + 10));
+		}
+		Assert.Equal(new List<string> { "-", "-", "Interstitial", "Interstitial", "Video" }, shown);
+	}
+
+	[Fact]
+	public void OnlyTheHighestScoreTierIsTriggered()
+	{
+		GameWorld.Start();
+		string[] tiers = { "574289897273f0e568f56b8d", "57428adb7273f0e568f56b90", "57428bb57273f0e568f56b93", "57428cbf7273f0e568f56b96" };
+
+		PlatformController.instance.TriggerScorePoin(9);
+		Assert.Empty(KSServer.Claimed);
+		PlatformController.instance.TriggerScorePoin(100);
+		PlatformController.instance.TriggerScorePoin(101);
+		PlatformController.instance.TriggerScorePoin(10);
+		Assert.Equal(new List<string> { tiers[2], tiers[3], tiers[0] }, KSServer.Claimed);
+	}
+}
