@@ -91,6 +91,9 @@ public class FC_ChaserController : MonoBehaviour
     }
 
     void ResetCar(){
+        // A car that left play before its respawn timer ran out is reused here; the old timer must
+        // not take it out again.
+        if(waitForRespawn != null && waitForRespawn.IsActive()){waitForRespawn.Kill ();}
         if (!mMeshCreator) {
             mMeshCreator = GetComponent<FC_PlayerCarMeshCreator> ();   
         }

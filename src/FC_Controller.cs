@@ -45,10 +45,14 @@ public class FC_Controller : MonoBehaviour
 		FC_Event.OnExtraScoreE		-= AddScore;
 		FC_Event.OnGetCoinE			-= FC_Event_OnGetCoinE;
 	}
+	/// <summary>
+	/// The scene opens on the main menu, where the back key works.
+	/// </summary>
 	void Start()
 	{
 		SetCurrentCar();
 		mTankController.Reset();
+		FC_Event.OnToogleBackKey(true);
 	}
 	void Update()
 	{

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public static class GameWorld
 {
-	public static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-save");
+	public static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-save-" + Environment.ProcessId);
 
 	/// <summary>
 	/// Opens the splash scene; with keepSave the previous start's progress is found again.

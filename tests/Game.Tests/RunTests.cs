@@ -1,0 +1,247 @@
+using System.Collections.Generic;
+using System.Linq;
+using Fentaza.Analytics;
+using KadoSaku.Api;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 2, 3, 4, 5 and 7: the debug settings and cheat panel, a run, collisions, back to the menu and the rental;
+/// and the rules FC_Controller joins: the score and star steps and the rental countdown.
+/// </summary>
+public class RunTests
+{
+	static FC_TankController Car { get { return FC_Controller.Instance.mTankController; } }
+
+	static bool ChasersOut { get { return UnityHost.AllObjects.Exists(go => go.activeInHierarchy && go.GetComponent<AI_CarChaser>() != null); } }
+
+	static void Tap(KeyCode key)
+	{
+		UnityHost.KeyDown(key);
+		UnityHost.Step();
+		UnityHost.KeyUp(key);
+		UnityHost.Step();
+	}
+
+	/// <summary>
+	/// A run ended with Space, its result screen, and the home button back to the menu.
+	/// </summary>
+	static void PlayRunAndGoHome()
+	{
+		Assert.Equal("tapped btnStart", GameWorld.Click("btnStart"));
+		GameWorld.Wait(1f);
+		Tap(KeyCode.Space);
+		GameWorld.Wait(3f);
+		Assert.Equal("tapped btnHome", GameWorld.Click("btnHome"));
+		GameWorld.Wait(4f);
+	}
+
+	[Fact]
+	public void TheDebugSettingsToggleTheFlagsAndTheCheatPanelWorksInTheMainScene()
+	{
+		GameWorld.Start(debug: true);
+		foreach (string button in new[] { "btnDebugFPS", "btnDebugAnalytic", "btnDebugCheat", "btnDebugAds", "btnDebugAnalytic" })
+			Assert.Equal("tapped " + button, GameWorld.Click(button));
+		PlayerDebugMode flags = PlayerDebugMode.Instance;
+		Assert.True(flags.isDebugFrameRate && flags.isCheatEnabled && flags.isAdsControllerEnabled);
+		Assert.False(flags.isDebugAnalytic);
+
+		GameWorld.Click("btnPlay");
+		GameWorld.Wait(8f);
+		Assert.Contains("text   txtFrameRate: FPS", GameWorld.Screen());
+		GameWorld.Click("btnCheatCoordinate");
+		Assert.Contains("txtCheatLog: OnGetCoordinate " + Car.transform.position, GameWorld.Screen());
+		GameWorld.Click("btnCheatCoins");
+		GameWorld.Click("btnStart");
+		GameWorld.Wait(1f);
+		Assert.Equal("tapped btnCheatWasted", GameWorld.Click("btnCheatWasted"));
+		GameWorld.Wait(3f);
+
+		string screen = GameWorld.Screen();
+		Assert.Contains("text   txtCoin: 200", screen);
+		Assert.Contains("button btnHome", screen);
+		Assert.True(GameWorld.Logged("Play Player_Wasted"));
+	}
+
+	[Fact]
+	public void ARunFromTheMenuSteersCountsAndEndsWastedWithItsResultScreenLeaderboardAndAnalytics()
+	{
+		GameWorld.ToMainMenu();
+		GameWorld.Click("btnStart");
+		GameWorld.Wait(1f);
+		string screen = GameWorld.Screen();
+		Assert.DoesNotContain("btnStart", screen);
+		Assert.Contains("button btnPause", screen);
+		Assert.True(Car.GetCarMotor().isEngineTurnedOn);
+		Assert.True(ChasersOut);
+
+		GameWorld.Wait(2f);
+		UnityHost.KeyDown(KeyCode.A);
+		GameWorld.Wait(1f);
+		UnityHost.KeyUp(KeyCode.A);
+		GameWorld.Wait(18f);
+		Assert.True(Mathf.Abs(Car.transform.position.z) > 1f, "A steered the car off its straight road");
+		Assert.Contains("text   txtStar: 2", GameWorld.Screen());
+
+		Tap(KeyCode.Space);
+		GameWorld.Wait(3f);
+		int score = PlayerProgress.Instance.LastScore;
+		Assert.InRange(score, GameParam.ScorePerStar, 30);
+		Assert.Equal(score, PlayerProgress.Instance.progressData.HighScore);
+		screen = GameWorld.Screen();
+		foreach (string line in new[] { "txtCurrentScore: 0" + score, "txtTopScore: 0" + score, "txtGacha: get new car", "txtAds: free money", "button btnKadoSakuLogin" })
+			Assert.Contains(line, screen);
+		Assert.Contains(new KeyValuePair<string, int>("56d02429ece694753a169378", score), KSServer.Scores);
+		Assert.Contains(TTAnalytics.SentEvents, e => e.Key == "endPlay" && (int)e.Value["score"] == score);
+	}
+
+	[Fact]
+	public void FromTheBikeSpawnPointTheCarHitsTheBikeAndABuildingAndIsBustedBesideAChaser()
+	{
+		GameWorld.ToMainMenu();
+		// The spawn point is drawn at random: runs are replayed until the car stands in front of the parked bike.
+		for (int i = 0; i < 8 && Vector3.Distance(Car.transform.position, new Vector3(0f, 0f, 35f)) > 0.01f; i++)
+		{
+			PlayRunAndGoHome();
+			GameWorld.Click("btnNoRent");
+		}
+		Assert.Equal(new Vector3(0f, 0f, 35f), Car.transform.position);
+
+		GameWorld.Click("btnStart");
+		GameWorld.Wait(10f);
+		Assert.True(GameWorld.Logged("Achievement Complete = parking_bike"));
+		Assert.Equal(Car.GetComponent<FC_Tank_Setting>().MaxCarHealth - 1, Car.GetComponent<FC_TankHealth>().CurrentCarHealth);
+		Assert.True(GameWorld.Logged("Play Player_Busted"));
+		Assert.Contains("button btnHome", GameWorld.Screen());
+	}
+
+	[Fact]
+	public void AChaserThatRamsThePlayerCostsOneHitAKioskWithinTheSecondNoneAndTheWreckLeaves()
+	{
+		GameWorld.ToMainMenu();
+		GameWorld.Click("btnStart");
+		// A chaser of the smart pool, spawned and set on the player as the pool's spawner does; one hit wrecks it.
+		var pool = new GameObject("SmartChasers").AddComponent<ChaserPool_Smart>();
+		pool.InitChaser((int)CHASER_TYPE.AMBULANCE);
+		FC_ChaserController chaser = pool.GetItem();
+		chaser.MaxHp = 1;
+		chaser.SetTarget(Car.transform);
+		chaser.StartEngine();
+		int max = Car.GetComponent<FC_Tank_Setting>().MaxCarHealth;
+		FC_TankHealth health = Car.GetComponent<FC_TankHealth>();
+
+		// The ram comes at about 1.8 s, the first kiosk at about 2.5 s.
+		GameWorld.Wait(3f);
+		Assert.Equal(max - 1, health.CurrentCarHealth);
+		Assert.Equal(0, chaser.GetComponent<FC_ChaserHealth>().CurrentCarHealth);
+		Assert.True(GameWorld.Logged("Achievement Complete = ambulance"));
+		Assert.Contains(TTAnalytics.SentEvents, e => e.Key == "achievement" && (int)e.Value["achievementID"] == 1);
+		Assert.True(chaser.gameObject.activeSelf);
+
+		// The second kiosk at about 5.5 s costs a hit; the wreck leaves 5 s after the ram.
+		GameWorld.Wait(5f);
+		Assert.Equal(max - 2, health.CurrentCarHealth);
+		Assert.False(chaser.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void HomeAfterARunRespawnsTheCarClearsTheChasersAndOffersARental()
+	{
+		GameWorld.ToMainMenu();
+		// The rent wait runs on the real clock; here it is over.
+		PlayerProgress.Instance.progressData.RentCarTimer = 0;
+		PlayRunAndGoHome();
+
+		string screen = GameWorld.Screen();
+		Assert.Contains("button btnStart", screen);
+		Assert.DoesNotContain("btnHome", screen);
+		Assert.DoesNotContain("txtLoadingInfo", screen);
+		Assert.Contains("button btnRent", screen);
+		Assert.Contains("button btnNoRent", screen);
+		Assert.Contains("txtRentCarName: ", screen);
+		Assert.Contains(FC_CarSpawnerPoints.Instance.spawnPoints, p => Vector3.Distance(p.position, Car.transform.position) < 0.01f);
+		Assert.Equal(Car.GetComponent<FC_Tank_Setting>().MaxCarHealth, Car.GetComponent<FC_TankHealth>().CurrentCarHealth);
+		Assert.False(ChasersOut);
+	}
+
+	[Fact]
+	public void WithNoCarLeftToRentHomeStillHidesTheTransitionAndGivesTheBackKeyBack()
+	{
+		GameWorld.ToMainMenu();
+		PlayerProgress progress = PlayerProgress.Instance;
+		progress.progressData.RentCarTimer = 0;
+		foreach (GameData_CarList car in progress.AvailableCars.Where(c => c.Car_Rarity == GameParam.Elite || c.Car_Rarity == GameParam.Unique))
+			progress.UnlockCar(car.Car_ID);
+		PlayRunAndGoHome();
+
+		string screen = GameWorld.Screen();
+		Assert.Contains("button btnStart", screen);
+		Assert.DoesNotContain("txtLoadingInfo", screen);
+		Assert.DoesNotContain("btnRent", screen);
+		Tap(KeyCode.Escape);
+		Assert.Contains("button btnQuit", GameWorld.Screen());
+	}
+
+	[Fact]
+	public void ACarRentedForAVideoLastsRentLifeRunsThenTheLastCarComesBack()
+	{
+		GameWorld.ToMainMenu();
+		PlayerProgress_Data data = PlayerProgress.Instance.progressData;
+		data.RentCarTimer = 0;
+		PlayRunAndGoHome();
+		string offer = GameWorld.Screen();
+		Assert.Equal("tapped btnRent", GameWorld.Click("btnRent"));
+		GameWorld.Wait(3f);
+
+		string rented = data.CurrentCarID;
+		Assert.Contains("txtRentCarName: " + PlayerProgress.Instance.GetCarName(rented), offer);
+		Assert.Equal(rented, Car.currentCarID);
+		Assert.Equal(GameParam.DEFAULT_CAR_ID, data.LastCarID);
+		Assert.Contains(TTAnalytics.SentEvents, e => e.Key == "rental" && (bool)e.Value["isAccepted"]);
+		Assert.Contains(TTAnalytics.SentEvents, e => e.Key == "videoAds" && (string)e.Value["shownAt"] == "rental");
+		Assert.Contains("button btnStart", GameWorld.Screen());
+
+		var lives = new List<int>();
+		var spawns = 0;
+		FC_Event.ButtonHandler countSpawn = () => spawns++;
+		FC_Event.OnSpawnPlayerCarE += countSpawn;
+		for (int i = 0; i < GameParam.RentLife; i++)
+		{
+			PlayRunAndGoHome();
+			lives.Add(data.RentCarLife);
+		}
+		FC_Event.OnSpawnPlayerCarE -= countSpawn;
+		Assert.Equal(new List<int> { 2, 1, -1 }, lives);
+		Assert.Equal(1, spawns);
+		Assert.Equal(GameParam.DEFAULT_CAR_ID, data.CurrentCarID);
+		Assert.Equal(GameParam.DEFAULT_CAR_ID, Car.currentCarID);
+	}
+
+	[Fact]
+	public void TheScoreGainsOneASecondAndEachExtraTheStarRisesEveryScorePerStarAndBothStopAtTheEnd()
+	{
+		GameWorld.ToMainMenu();
+		var ranks = new List<int>();
+		FC_Event.ValuesHandler rankUp = rank => ranks.Add(rank);
+		FC_Event.OnChaseStarRankUpE += rankUp;
+		GameWorld.Click("btnStart");
+		GameWorld.Wait(3.5f);
+		Assert.Contains("txtScore: 003", GameWorld.Screen());
+		Assert.Empty(ranks);
+
+		FC_Event.OnExtraScore(2 * GameParam.ScorePerStar);
+		UnityHost.Step();
+		string screen = GameWorld.Screen();
+		Assert.Contains("txtScore: 043", screen);
+		Assert.Contains("txtStar: 3", screen);
+		Assert.Equal(new List<int> { 2, 3 }, ranks);
+
+		Tap(KeyCode.Space);
+		FC_Event.OnExtraScore(GameParam.ScorePerStar);
+		GameWorld.Wait(3f);
+		FC_Event.OnChaseStarRankUpE -= rankUp;
+		Assert.Equal(43, (int)PlayerProgress.Instance.LastScore);
+		Assert.Equal(new List<int> { 2, 3 }, ranks);
+		Assert.Contains("txtCurrentScore: 043", GameWorld.Screen());
+	}
+}
