@@ -1,7 +1,6 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes), written from the game's calls; not the toolkit's code.
 // Each value is kept XOR-masked with a key of its own; the default (all zero) value means 0 / false.
 using System;
-using System.Globalization;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
@@ -81,7 +80,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override bool Equals(object obj) { return obj is ObscuredDouble && Equals((ObscuredDouble)obj); }
 		public override int GetHashCode() { return Value.GetHashCode(); }
 		public override string ToString() { return Value.ToString(); }
-		public string ToString(string format) { return Value.ToString(format); }
 	}
 
 	/// <summary>A class, so an unset field is null; null converts to and from a null string.</summary>

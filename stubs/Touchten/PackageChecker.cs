@@ -1,6 +1,6 @@
 // Plain stand-in for the maker's platform SDK package checker (Fentaza.PackageChecker and Touchten.PackageChecker), written from
 // the game's calls; not the SDK's code. A package counts as installed on the stand-in device only when InstalledPackages (one
-// list, shared by both namespaces; empty unless the example or a test adds to it) holds its Android id or its iOS scheme.
+// list, which the Touchten checker reads too; empty unless the example or a test adds to it) holds its Android id or its iOS scheme.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,9 +28,6 @@ namespace Touchten.PackageChecker
 {
 	public static class PackageChecker
 	{
-		/// <summary>The same list as Fentaza.PackageChecker.PackageChecker.InstalledPackages.</summary>
-		public static List<string> InstalledPackages { get { return Fentaza.PackageChecker.PackageChecker.InstalledPackages; } }
-
 		public static bool IsPackageInstalled(string androidId, string iosScheme)
 		{
 			return Fentaza.PackageChecker.PackageChecker.IsPackageInstalled(androidId, iosScheme);

@@ -18,13 +18,9 @@ namespace UniRx
 		IDisposable Subscribe(IObserver<T> observer);
 	}
 
-	public struct Unit : IEquatable<Unit>
+	public struct Unit
 	{
 		public static Unit Default { get { return default(Unit); } }
-		public bool Equals(Unit other) { return true; }
-		public override bool Equals(object obj) { return obj is Unit; }
-		public override int GetHashCode() { return 0; }
-		public override string ToString() { return "()"; }
 	}
 
 	public static class Disposable

@@ -35,9 +35,6 @@ namespace UnityEngine
 			clipEvents.Add(new ClipEvent { trigger = trigger ?? "", time = time, method = method });
 		}
 
-		/// <summary>Host-facing (not Unity API): whether the trigger is set and not yet used by a clip.</summary>
-		public bool IsTriggerSet(string name) { return triggers.Contains(name); }
-
 		/// <summary>Host-facing (not Unity API): every trigger set so far, in order.</summary>
 		public IReadOnlyList<string> TriggerLog { get { return triggerLog; } }
 

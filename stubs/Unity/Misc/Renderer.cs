@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Material() { name = "Material"; }
-		public Material(Material source) { name = source.name; }
 	}
 
 	public class Renderer : Component

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's SystemInfo and DeviceType (UnityEngine), written from the game's calls; not Unity's code.
 namespace UnityEngine
 {
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld }
 
 	/// <summary>Fixed, plain values of a generic phone.</summary>
 	public static class SystemInfo

@@ -65,9 +65,7 @@ namespace UnityEngine
 					if (t2 < tmax) tmax = t2;
 				}
 				if (miss || axis < 0 || tmin > tmax || tmin < 0f || tmin > maxDistance || found && tmin >= hit.distance) continue;
-				Vector3 normal = Vector3.zero;
-				normal[axis] = dir[axis] > 0f ? -1f : 1f;
-				hit = new RaycastHit { point = origin + dir * tmin, normal = normal, distance = tmin, collider = c };
+				hit = new RaycastHit { distance = tmin, collider = c };
 				found = true;
 			}
 			return found;
@@ -149,18 +147,14 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct LayerMask
 	{
 		[SerializeField] int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
 	/// <summary>
 	/// Forces, MovePosition and MoveRotation take effect at the next physics step (Physics.Internal_FixedStep),
@@ -32,12 +32,10 @@ namespace UnityEngine
 		public Rigidbody() { all.Add(this); }
 
 		public Vector3 velocity { get { return vel; } set { vel = value; } }
-		public Vector3 angularVelocity { get { return angVel; } set { angVel = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
 		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public Vector3 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }

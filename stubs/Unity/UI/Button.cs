@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 		[SerializeField] private Graphic m_TargetGraphic;
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
 		/// <summary>
 		/// The target graphic as an Image. Left unassigned, it is the Graphic on the same object, as the
@@ -37,7 +36,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 

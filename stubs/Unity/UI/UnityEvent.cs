@@ -6,16 +6,14 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 
 	/// <summary>
-	/// Listeners added at run time, called in the order they were added. A listener added or removed
-	/// during Invoke takes effect from the next Invoke. An exception from a listener goes to the caller.
+	/// Listeners added at run time, called in the order they were added. A listener added during Invoke
+	/// takes effect from the next Invoke. An exception from a listener goes to the caller.
 	/// </summary>
 	public class UnityEvent
 	{
 		private readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke()
 		{
