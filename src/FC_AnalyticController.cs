@@ -296,7 +296,7 @@ public class FC_AnalyticController : MonoBehaviour
     }
 
     /// <summary>
-    /// timesPlay is this launch's count of PLAY presses from OnButtonPressed, not the saved
+    /// timesPlay is this launch's count of btnStartGame presses from OnButtonPressed, not the saved
     /// lifetime total.
     /// </summary>
     public void OnAnalytic_T03()
@@ -319,7 +319,7 @@ public class FC_AnalyticController : MonoBehaviour
     }
 
     /// <summary>
-    /// Arguments are sent unchanged. timesPlay is the same per-launch PLAY count as in
+    /// Arguments are sent unchanged. timesPlay is the same per-launch btnStartGame count as in
     /// OnAnalytic_T03.
     /// </summary>
     public void OnAnalytic_T04(int score, int durationPlay, int coinsGained)
@@ -574,8 +574,8 @@ public class FC_AnalyticController : MonoBehaviour
     }
 
     /// <summary>
-    /// PLAY is counted before the click event is sent, so the start and end events that follow
-    /// already include this press.
+    /// btnStartGame is counted before the click event is sent, so the start and end events that
+    /// follow already include this press.
     /// </summary>
     public void OnButtonPressed(BUTTON_NAME btnName)
     {

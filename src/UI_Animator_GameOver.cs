@@ -331,7 +331,7 @@ public class UI_Animator_GameOver : MonoBehaviour {
     }
 
     /// <summary>
-    /// The coins come with the video's reward; a video closed early gives nothing.
+    /// The coins are paid when the video closes (PlatformController.GetRewards).
     /// </summary>
     void WatchVideoForCoins()
     {

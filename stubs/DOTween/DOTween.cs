@@ -12,7 +12,7 @@ namespace DG.Tweening
 	public static class DOTween
 	{
 		static readonly List<Tween> tweens = new List<Tween>();
-		static DOTweenComponent driver;
+		static TweenDriver driver;
 
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
 		{
@@ -42,8 +42,8 @@ namespace DG.Tweening
 			tweens.Add(t);
 			if (driver == null)
 			{
-				GameObject go = new GameObject("[DOTween]");
-				driver = go.AddComponent<DOTweenComponent>();
+				GameObject go = new GameObject("Tween driver");
+				driver = go.AddComponent<TweenDriver>();
 				UnityEngine.Object.DontDestroyOnLoad(go);
 			}
 		}
@@ -54,7 +54,7 @@ namespace DG.Tweening
 		}
 
 		// Tweens made during this step (by callbacks) wait for the next one.
-		internal static void Step(DOTweenComponent from, UpdateType type, float dt, float unscaledDt)
+		internal static void Step(TweenDriver from, UpdateType type, float dt, float unscaledDt)
 		{
 			if (!ReferenceEquals(from, driver)) return;
 			foreach (Tween t in tweens.ToArray())
@@ -89,11 +89,11 @@ namespace DG.Tweening
 	}
 
 	/// <summary>
-	/// The hidden driver on "[DOTween]": normal tweens advance in Update by Time.deltaTime (unscaled when
+	/// The hidden driver on "Tween driver": normal tweens advance in Update by Time.deltaTime (unscaled when
 	/// independent), fixed ones in FixedUpdate by the fixed step (divided by timeScale when independent;
 	/// nothing moves while timeScale is 0).
 	/// </summary>
-	internal sealed class DOTweenComponent : MonoBehaviour
+	internal sealed class TweenDriver : MonoBehaviour
 	{
 		void Update()
 		{

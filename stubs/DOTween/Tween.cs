@@ -70,12 +70,12 @@ namespace DG.Tweening
 		internal abstract void GotoEnd();
 		internal virtual void OnDeactivate() { }
 
-		// As DOTween's safe mode: an error in a callback is logged and the tweens go on.
+		// An error in a callback is logged and the tweens go on.
 		internal static void Fire(Action callback)
 		{
 			if (callback == null) return;
 			try { callback(); }
-			catch (Exception e) { UnityEngine.Debug.LogWarning("DOTween: an error inside a tween callback was taken care of: " + e); }
+			catch (Exception e) { UnityEngine.Debug.LogWarning("Tween callback threw; the other tweens go on: " + e); }
 		}
 	}
 
@@ -125,7 +125,7 @@ namespace DG.Tweening
 
 		static void Warn(Exception e)
 		{
-			UnityEngine.Debug.LogWarning("DOTween: target or field missing, tween killed: " + e.Message);
+			UnityEngine.Debug.LogWarning("Tween stopped, its target is gone: " + e.Message);
 		}
 	}
 

@@ -115,12 +115,17 @@ namespace KadoSaku.Api
 				Answer(callback, new KSResult { AchievementList = new List<IAchievementModel>(KSServer.Achievements) });
 			}
 
-			/// <summary>Success the first time for an id (adds its points to the credits); error 204 after; unknown id: 404.</summary>
+			/// <summary>
+			/// Success the first time for an id (adds its points to the credits); error 204 after; unknown id: 404;
+			/// no player logged in: 401.
+			/// </summary>
 			public static void TriggerAchievement(string id, KadoSakuDelegate<IAchievementTransactionResult> callback)
 			{
 				IAchievementModel found = KSServer.Achievements.Find(a => a.Id == id);
 				KSResult result;
-				if (found == null) {
+				if (!isLogin) {
+					result = KSResult.Fail(401, "Not logged in");
+				} else if (found == null) {
 					result = KSResult.Fail(404, "Achievement not found");
 				} else if (KSServer.Claimed.Contains(id)) {
 					result = KSResult.Fail(204, "Achievement already claimed");
@@ -150,11 +155,12 @@ namespace KadoSaku.Api
 
 		public static class Leaderboard
 		{
+			/// <summary>Keeps the score for the logged-in player; with no player logged in: error 401.</summary>
 			public static void SubmitScore(string leaderboardId, int score, KadoSakuDelegate<IActionResult> callback)
 			{
-				KSServer.Scores.Add(new KeyValuePair<string, int>(leaderboardId, score));
-				Log("SubmitScore " + leaderboardId + ": " + score);
-				Answer(callback, KSResult.Ok());
+				if (isLogin) KSServer.Scores.Add(new KeyValuePair<string, int>(leaderboardId, score));
+				Log("SubmitScore " + leaderboardId + ": " + score + (isLogin ? "" : " refused, not logged in"));
+				Answer(callback, isLogin ? KSResult.Ok() : KSResult.Fail(401, "Not logged in"));
 			}
 
 			public static void ShowView(string leaderboardId)

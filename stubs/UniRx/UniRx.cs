@@ -25,9 +25,9 @@ namespace UniRx
 
 	public static class Disposable
 	{
-		public static readonly IDisposable Empty = new EmptyDisposable();
+		public static readonly IDisposable Empty = new NothingToDispose();
 
-		sealed class EmptyDisposable : IDisposable
+		sealed class NothingToDispose : IDisposable
 		{
 			public void Dispose() { }
 		}
@@ -38,7 +38,7 @@ namespace UniRx
 		/// <summary>subscribe runs at each Subscribe; after OnError or OnCompleted further calls on the observer are ignored.</summary>
 		public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe)
 		{
-			return new AnonymousObservable<T>(subscribe);
+			return new ObservableFromFunc<T>(subscribe);
 		}
 
 		/// <summary>
@@ -51,9 +51,9 @@ namespace UniRx
 			return Create<T>(observer =>
 			{
 				bool finished = false;
-				MainThreadDispatcher.Timer timer = null;
+				TimerDriver.Timer timer = null;
 				IDisposable upstream = null;
-				Action startTimer = () => timer = MainThreadDispatcher.Schedule((float)dueTime.TotalSeconds, () =>
+				Action startTimer = () => timer = TimerDriver.Schedule((float)dueTime.TotalSeconds, () =>
 				{
 					if (finished) return;
 					finished = true;
@@ -61,7 +61,7 @@ namespace UniRx
 					observer.OnError(new TimeoutException());
 				});
 				startTimer();
-				upstream = source.Subscribe(new AnonymousObserver<T>(
+				upstream = source.Subscribe(new CallbackObserver<T>(
 					value =>
 					{
 						if (finished) return;
@@ -83,7 +83,7 @@ namespace UniRx
 						timer.Cancel();
 						observer.OnCompleted();
 					}));
-				return new ActionDisposable(() =>
+				return new CallOnceDisposable(() =>
 				{
 					finished = true;
 					timer.Cancel();
@@ -95,7 +95,7 @@ namespace UniRx
 		/// <summary>An error of type TException goes to errorAction, then the sequence completes; other errors pass on.</summary>
 		public static IObservable<T> CatchIgnore<T, TException>(this IObservable<T> source, Action<TException> errorAction) where TException : Exception
 		{
-			return Create<T>(observer => source.Subscribe(new AnonymousObserver<T>(
+			return Create<T>(observer => source.Subscribe(new CallbackObserver<T>(
 				observer.OnNext,
 				error =>
 				{
@@ -110,35 +110,35 @@ namespace UniRx
 		/// <summary>An error reaching this subscriber is thrown, as UniRx does when no onError is given.</summary>
 		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
 		{
-			return source.Subscribe(new AnonymousObserver<T>(onNext, error => ExceptionDispatchInfo.Capture(error).Throw(), () => { }));
+			return source.Subscribe(new CallbackObserver<T>(onNext, error => ExceptionDispatchInfo.Capture(error).Throw(), () => { }));
 		}
 	}
 
-	sealed class AnonymousObservable<T> : IObservable<T>
+	sealed class ObservableFromFunc<T> : IObservable<T>
 	{
 		readonly Func<IObserver<T>, IDisposable> subscribe;
 
-		public AnonymousObservable(Func<IObserver<T>, IDisposable> subscribe)
+		public ObservableFromFunc(Func<IObserver<T>, IDisposable> subscribe)
 		{
 			this.subscribe = subscribe;
 		}
 
 		public IDisposable Subscribe(IObserver<T> observer)
 		{
-			AutoDetachObserver<T> safe = new AutoDetachObserver<T>(observer);
+			StoppingObserver<T> safe = new StoppingObserver<T>(observer);
 			safe.upstream = subscribe(safe) ?? Disposable.Empty;
 			if (safe.stopped) safe.upstream.Dispose();
 			return safe;
 		}
 	}
 
-	sealed class AutoDetachObserver<T> : IObserver<T>, IDisposable
+	sealed class StoppingObserver<T> : IObserver<T>, IDisposable
 	{
 		readonly IObserver<T> target;
 		internal bool stopped;
 		internal IDisposable upstream;
 
-		public AutoDetachObserver(IObserver<T> target)
+		public StoppingObserver(IObserver<T> target)
 		{
 			this.target = target;
 		}
@@ -171,13 +171,13 @@ namespace UniRx
 		}
 	}
 
-	sealed class AnonymousObserver<T> : IObserver<T>
+	sealed class CallbackObserver<T> : IObserver<T>
 	{
 		readonly Action<T> onNext;
 		readonly Action<Exception> onError;
 		readonly Action onCompleted;
 
-		public AnonymousObserver(Action<T> onNext, Action<Exception> onError, Action onCompleted)
+		public CallbackObserver(Action<T> onNext, Action<Exception> onError, Action onCompleted)
 		{
 			this.onNext = onNext;
 			this.onError = onError;
@@ -189,11 +189,11 @@ namespace UniRx
 		public void OnCompleted() { onCompleted(); }
 	}
 
-	sealed class ActionDisposable : IDisposable
+	sealed class CallOnceDisposable : IDisposable
 	{
 		Action action;
 
-		public ActionDisposable(Action action)
+		public CallOnceDisposable(Action action)
 		{
 			this.action = action;
 		}
@@ -207,10 +207,10 @@ namespace UniRx
 	}
 
 	/// <summary>
-	/// The hidden driver on "MainThreadDispatcher" (DontDestroyOnLoad), made at the first timer: its
+	/// The hidden driver on "TimerDriver" (DontDestroyOnLoad), made at the first timer: its
 	/// Update runs each timer once Time.time has gone dueSeconds past the moment it was scheduled.
 	/// </summary>
-	internal sealed class MainThreadDispatcher : MonoBehaviour
+	internal sealed class TimerDriver : MonoBehaviour
 	{
 		internal sealed class Timer
 		{
@@ -221,7 +221,7 @@ namespace UniRx
 		}
 
 		static readonly List<Timer> timers = new List<Timer>();
-		static MainThreadDispatcher instance;
+		static TimerDriver instance;
 
 		/// <summary>Drops every pending timer and forgets the driver (for tests starting fresh).</summary>
 		internal static void Reset()
@@ -234,8 +234,8 @@ namespace UniRx
 		{
 			if (instance == null)
 			{
-				GameObject go = new GameObject("MainThreadDispatcher");
-				instance = go.AddComponent<MainThreadDispatcher>();
+				GameObject go = new GameObject("TimerDriver");
+				instance = go.AddComponent<TimerDriver>();
 				DontDestroyOnLoad(go);
 			}
 			Timer timer = new Timer { start = Time.time, due = dueSeconds, action = action };

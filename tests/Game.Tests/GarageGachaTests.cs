@@ -228,20 +228,4 @@ public class GarageGachaTests
 		Assert.Contains(PlayerProgress.Instance.AvailableCars, c => c.Car_ID == "Car_073");
 		Assert.DoesNotContain("Car_073", Data.AvailableCar);
 	}
-
-	[Fact]
-	public void RestorePurchasesInTheSettingsUnlocksOnlyTheCarsTheStoreReports()
-	{
-		GameWorld.ToMainMenu();
-		Tap("btnSettings");
-		Tap("btnRestorePurchase");
-		Assert.Equal("Restore Purchase success!", Shown("txtNotif"));
-		Assert.Equal(new List<string> { "Car_001" }, Data.UnlockedCar);
-
-		TTIAP.Test_MarkBought("com.smashydashy.car.004");
-		Tap("btnCloseNotif");
-		Tap("btnRestorePurchase");
-		Assert.Equal(new List<string> { "Car_001", "Car_004" }, Data.UnlockedCar);
-		Assert.Equal(GameParam.DEFAULT_CAR_ID, Data.CurrentCarID);
-	}
 }

@@ -142,18 +142,16 @@ public class PlatformJobTests
 		Assert.Equal((int)PlayerProgress.Instance.LastScore, KSServer.Scores.Single().Value);
 	}
 
-	// Job 12: a run's score claims its tier; the result screen's login then shows the points.
+	// Job 12: a score tier sent while no player is logged in is refused; the result screen's login shows the points.
 	[Fact]
-	public void TheResultScreenClaimsTheScoreTierAndItsLoginShowsThePoints()
+	public void TheResultScreenLogsInAndShowsThePoints()
 	{
 		GameWorld.ToMainMenu();
 		Run(30);
-		Assert.Equal(new List<string> { "57428adb7273f0e568f56b90" }, KSServer.Claimed);
-		Assert.Contains("button btnKadoSakuLogin", GameWorld.Screen());
-
+		Assert.Empty(KSServer.Claimed);
 		GameWorld.Click("btnKadoSakuLogin");
 		GameWorld.Wait(1.5f);
-		Assert.Contains("txtKadoPoin: 25", GameWorld.Screen());
+		Assert.Contains("txtKadoPoin: 0", GameWorld.Screen());
 		Assert.Equal("result_login", Sent("ttPlatform").Single()["source"]);
 	}
 
@@ -162,6 +160,8 @@ public class PlatformJobTests
 	public void ClaimingKadoPointsTellsThePointsThenThatTheyAreClaimed()
 	{
 		GameWorld.ToMainMenu();
+		PlatformController.ShowLogin(null);
+		GameWorld.Wait(1.5f);
 		int done = 0;
 		PlatformController.instance.TriggerKadoPoin("score_10", () => done++);
 		Assert.Contains("txtNotif: Success | You Get 10 Kado Poin", GameWorld.Screen());
@@ -189,9 +189,9 @@ public class PlatformJobTests
 		Assert.Contains("txtNotif: Goggle Play Service Disconnected", GameWorld.Screen());
 	}
 
-	// Job 14
+	// Job 14: nothing after the first two results, an interstitial after the next two, a video after the fifth.
 	[Fact]
-	public void TheThirdResultShowsAnInterstitialAndTheAdsPanelCachesAndShowsEachFormat()
+	public void ResultsRotateInterstitialsAndAVideoAndTheAdsPanelCachesAndShowsEachFormat()
 	{
 		GameWorld.ToMainMenu();
 		Run();
@@ -201,6 +201,12 @@ public class PlatformJobTests
 		Assert.Empty(Sent("interstitialAds"));
 		Run();
 		Assert.Single(Sent("interstitialAds"));
+		Home();
+		Run();
+		Home();
+		Run();
+		Assert.Equal(2, Sent("interstitialAds").Count);
+		Assert.True(GameWorld.Logged("Ads: Show Video"));
 
 		GameWorld.Click("btnAdsTest");
 		foreach (string format in new[] { "Interstitial", "Video", "RewardedVideo", "Banner" })
@@ -273,7 +279,11 @@ public class PlatformJobTests
 		GameWorld.ToMainMenu();
 		Func<string> shown = () => new[] { "btnBanner1", "btnBanner2", "btnBanner3" }.Single(b => GameWorld.Screen().Contains("button " + b + "\n"));
 		string first = shown();
-		while (shown() == first) UnityHost.Step();
+		for (int steps = 0; shown() == first; steps++)
+		{
+			Assert.True(steps < 300, "the banner did not change within 6 s");
+			UnityHost.Step();
+		}
 		GameWorld.Wait(2.5f);
 		var turns = new List<string> { shown() };
 		for (int i = 0; i < 3; i++)

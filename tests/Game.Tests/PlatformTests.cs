@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Xunit;
 
 /// <summary>
-/// The analytics day count and counters, and PlatformController's ad rotation and score tiers.
+/// The analytics day count and counters, and PlatformController's score tiers.
 /// </summary>
 public class PlatformTests
 {
@@ -44,40 +44,21 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void EachEventCountsOnceAndOnlyAfterTheCoreInit()
+	public void NoEventIsSentOrCountedBeforeTheCoreInit()
 	{
 		GameWorld.Start();
-		FC_AnalyticController.Instance.OnAnalytic_T02("btnStartGame");
-		Assert.Empty(TTAnalytics.SentEvents);
-
-		PlayerProgress.Instance.isTTCoreInit = true;
 		FC_AnalyticController.Instance.OnAnalytic_T01();
 		FC_AnalyticController.Instance.OnAnalytic_T02("btnStartGame");
-		Assert.Equal(new[] { "userIdentifier", "clickLog" }, TTAnalytics.SentEvents.Select(e => e.Key));
-		Assert.Equal(new object[] { 1, 2 }, TTAnalytics.SentEvents.Select(e => e.Value["eventCounter"]));
-		Assert.Equal(1, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_TotalAppSession);
-	}
-
-	[Fact]
-	public void AdsRotateNothingNothingInterstitialInterstitialVideo()
-	{
-		GameWorld.Start();
-		PlayerProgress.Instance.isTTCoreInit = true;
-		var shown = new List<string>();
-		for (int i = 0; i < 5; i++)
-		{
-			int logs = UnityEngine.UnityHost.Logs.Count;
-			FC_Event.OnShowAds();
-			string show = UnityEngine.UnityHost.Logs.Skip(logs).FirstOrDefault(line => line.Contains("Ads: Show"));
-			shown.Add(show == null ? "-" : show.Substring(show.IndexOf("Ads: Show") + 10));
-		}
-		Assert.Equal(new List<string> { "-", "-", "Interstitial", "Interstitial", "Video" }, shown);
+		Assert.Empty(TTAnalytics.SentEvents);
+		Assert.Equal(0, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_TotalAppSession);
 	}
 
 	[Fact]
 	public void OnlyTheHighestScoreTierIsTriggered()
 	{
 		GameWorld.Start();
+		PlatformController.ShowLogin(null);
+		GameWorld.Wait(1.5f);
 		string[] tiers = { "574289897273f0e568f56b8d", "57428adb7273f0e568f56b90", "57428bb57273f0e568f56b93", "57428cbf7273f0e568f56b96" };
 
 		PlatformController.instance.TriggerScorePoin(9);

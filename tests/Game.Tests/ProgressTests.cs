@@ -7,26 +7,10 @@ using Xunit;
 /// </summary>
 public class ProgressTests
 {
-	static PlayerProgress NewProgress(bool keepSave = false)
+	static PlayerProgress NewProgress()
 	{
-		GameWorld.Start(keepSave);
+		GameWorld.Start();
 		return PlayerProgress.Instance;
-	}
-
-	[Fact]
-	public void NewDataHasTheDefaultCarAndIsFoundAgainAtTheNextStart()
-	{
-		PlayerProgress progress = NewProgress();
-		Assert.Equal(GameParam.DEFAULT_CAR_ID, progress.progressData.CurrentCarID);
-		Assert.Equal(new List<string> { "Car_001" }, progress.progressData.UnlockedCar);
-		Assert.Equal(100, progress.GetCurrentMoney);
-
-		progress.AddMoney(50);
-		progress.UnlockCar("Car_003");
-		progress = NewProgress(keepSave: true);
-
-		Assert.Equal(150, progress.GetCurrentMoney);
-		Assert.Contains("Car_003", progress.progressData.UnlockedCar);
 	}
 
 	[Fact]

@@ -92,7 +92,7 @@ namespace UnityEngine
 		// the hierarchy are pointed at their clones; Awake/OnEnable run once everything is copied.
 		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original == null) throw new ArgumentException("Instantiate: nothing to copy (null)");
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<KeyValuePair<Component, Component>>();

@@ -252,7 +252,7 @@ namespace UnityEngine
 				if (!Time.Reached(inv.at) || inv.owner.destroyed) continue;
 				invokes.Remove(inv);
 				MethodInfo m = FindMethod(inv.owner.GetType(), inv.method);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+				if (m == null) Debug.LogError("Invoke: " + inv.owner.GetType().Name + " has no method " + inv.method);
 				else Call(inv.owner, m, null);
 			}
 

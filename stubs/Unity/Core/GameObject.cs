@@ -148,7 +148,7 @@ namespace UnityEngine
 				Engine.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: nothing on " + name + " has a method " + methodName);
 		}
 	}
 

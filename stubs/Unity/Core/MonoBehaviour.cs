@@ -14,7 +14,7 @@ namespace UnityEngine
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			if (m == null || m.GetParameters().Length > 0 || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.LogError("StartCoroutine: " + GetType().Name + " has no method " + methodName);
 				return null;
 			}
 			return Begin((IEnumerator)m.Invoke(this, null), methodName);
@@ -24,7 +24,7 @@ namespace UnityEngine
 			if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
 			if (!go.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine: " + name + " is inactive, so nothing was started");
 				return null;
 			}
 			var c = new Coroutine(this, routine, methodName);

@@ -19,13 +19,13 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex)
 		{
 			if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.scenes.Count)
-				Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("LoadScene: no scene is registered at index " + sceneBuildIndex);
 			else Engine.pendingScene = sceneBuildIndex;
 		}
 		public static void LoadScene(string sceneName)
 		{
 			int i = Engine.scenes.FindIndex(s => s.Key == sceneName);
-			if (i < 0) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+			if (i < 0) Debug.LogError("LoadScene: no scene is registered as " + sceneName);
 			else Engine.pendingScene = i;
 		}
 	}

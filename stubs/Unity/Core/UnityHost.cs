@@ -69,7 +69,7 @@ namespace UnityEngine
 			Engine.Reset();
 			Physics.Reset();
 			DG.Tweening.DOTween.Reset();
-			UniRx.MainThreadDispatcher.Reset();
+			UniRx.TimerDriver.Reset();
 			AndroidJavaClass.Reset();
 			Touchten.Ads.TTAds.Reset();
 			Fentaza.Analytics.TTAnalytics.Reset();

@@ -41,13 +41,13 @@ namespace UnityEngine
 		/// <summary>
 		/// A trigger with registered events starts its clip at once (the trigger is used up, and the
 		/// events of the clip playing before are dropped); any other trigger stays set until ResetTrigger.
-		/// On an inactive or disabled Animator it does nothing, with Unity's warning.
+		/// On an inactive or disabled Animator it does nothing but warn.
 		/// </summary>
 		public void SetTrigger(string name)
 		{
 			if (!isActiveAndEnabled)
 			{
-				Debug.LogWarning("Animator is not playing an AnimatorController (" + this.name + ", trigger " + name + ")");
+				Debug.LogWarning("Animator on " + this.name + " is inactive or disabled; trigger " + name + " does nothing");
 				return;
 			}
 			triggerLog.Add(name);

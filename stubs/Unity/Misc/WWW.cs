@@ -82,7 +82,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					failure = "<url> malformed";
+					failure = "not a file or http(s) address: " + address;
 				}
 			}
 			catch (Exception e)
