@@ -206,14 +206,19 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The news image: D_ImageLoader.LoadUrl fills imgNews (a tap on it runs the callback given to SetButton).
+	/// The news window: D_ImageLoader.LoadUrl fills btnNews's image (a tap on it runs the callback given to SetButton);
+	/// the close button hides the window.
 	/// </summary>
 	static void BuildNews(Transform parent)
 	{
-		var news = Add<D_ImageLoader>(Ui("News", parent));
-		news.loaderBtn = Btn("btnNews", news.transform, null, false);
+		var window = Add<UI_Animator_News>(Ui("News", parent));
+		GameObject w = Ui("NewsWindow", window.transform);
+		window.scaler_news = FadeScale(w);
+		var news = window.imageLoader = Add<D_ImageLoader>(w);
+		news.loaderBtn = Btn("btnNews", w.transform, null, false);
 		news.mImage = news.loaderBtn.image;
-		news.loadingLoader = Label("txtNewsLoading", news.transform, "Loading...", false).gameObject;
+		news.loadingLoader = Label("txtNewsLoading", w.transform, "Loading...", false).gameObject;
+		Btn("btnCloseNews", w.transform, FC_Event.OnHandleUI_New_Hide);
 	}
 
 	static void BuildSettings(Transform parent)
@@ -273,8 +278,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The debug views the splash's debug settings turn on: cheat panel, frame rate, analytics, the ads test panel,
-	/// and the blocker raised while the KadoSaku view (or another modal) is up.
+	/// The debug views the splash's debug settings turn on: cheat panel, frame rate, the ads test panel (the analytics
+	/// window is the splash scene's), and the blocker raised while the KadoSaku view (or another modal) is up.
 	/// </summary>
 	static void BuildDebugPanels(Transform parent)
 	{
@@ -289,12 +294,8 @@ public static partial class Scenes
 		var frame = Add<FC_DebugFrame>(Ui("DebugFrame", parent));
 		frame.FrameDebugger = Label("txtFrameRate", frame.transform, "FPS", false).gameObject;
 
-		var analytic = Add<UI_AnalyticDebugWindow>(Ui("AnalyticDebug", parent));
-		analytic.debugWindow = Ui("AnalyticDebugWindow", analytic.transform, false);
-		analytic.txtAnalytic = Label("txtAnalytic", analytic.debugWindow.transform);
-
 		var ads = Add<PlatformAdsTesting>(Ui("AdsTesting", parent));
-		Btn("btnAdsTest", ads.transform, ads.ToogleAds);
+		ads.toggleButton = Btn("btnAdsTest", ads.transform, ads.ToogleAds).gameObject;
 		ads.window = Ui("AdsTestWindow", ads.transform, false);
 		Transform w = ads.window.transform;
 		ads.Interstitial = Label("txtInterstitial", w, "None");

@@ -12,10 +12,11 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		bool debug = args.Contains("--debug");
-		string file = args.FirstOrDefault(a => a != "--debug");
+		string file = args.FirstOrDefault(a => !a.StartsWith("--"));
 		TextReader input = file != null ? new StreamReader(file) : Console.In;
 
 		Scenes.Register(debug);
+		if (args.Contains("--news")) Scenes.AddNews();
 		UnityHost.LoadScene(0);
 		UnityHost.Step();
 

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using KadoSaku.Api;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -27,6 +28,17 @@ public static partial class Scenes
 		KSServer.AddAchievement("57428adb7273f0e568f56b90", "score_25", 25);
 		KSServer.AddAchievement("57428bb57273f0e568f56b93", "score_50", 50);
 		KSServer.AddAchievement("57428cbf7273f0e568f56b96", "score_100", 100);
+	}
+
+	/// <summary>
+	/// Puts one "news" mail on the stand-in KadoSaku server: its image the file of this name beside the program (a blank
+	/// placeholder, news.png), its link a placeholder.
+	/// </summary>
+	public static void AddNews(string image = "news.png")
+	{
+		var news = new NewsItem { news_id = "news_1", open_url = "https://example.com/news" };
+		news.image_url = new Uri(Path.Combine(AppContext.BaseDirectory, image)).AbsoluteUri;
+		KSServer.AddMail("news", JsonConvert.SerializeObject(news));
 	}
 
 	#region Builders

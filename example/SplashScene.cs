@@ -11,12 +11,18 @@ public static partial class Scenes
 		GameObject managers = Obj("Managers", null);
 		Object.DontDestroyOnLoad(managers);
 		var progress = Add<PlayerProgress>(managers);
-		progress.json_Debug_AvaialbleCar = Data("cars.json");
+		progress.json_Debug_AvaialbleCar = Data("cars_release.json");
 		progress.json_Debug_ALLCar = Data("cars.json");
 		Add<FC_AnalyticController>(managers);
 		Add<FC_AudioController>(managers);
 		Add<PlatformController>(managers);
 		Add<LocalNotification>(managers);
+
+		// The analytics debug window lives for the whole run too: T01 reaches it before the main scene opens.
+		var analytic = Add<UI_AnalyticDebugWindow>(Ui("AnalyticDebug", null));
+		Object.DontDestroyOnLoad(analytic.gameObject);
+		analytic.debugWindow = Ui("AnalyticDebugWindow", analytic.transform, false);
+		analytic.txtAnalytic = Label("txtAnalytic", analytic.debugWindow.transform);
 
 		Transform splashCanvas = Ui("SplashCanvas", null).transform;
 		Add<FC_SceneManager>(splashCanvas.gameObject);

@@ -10,9 +10,27 @@ public class PlatformAdsTesting : MonoBehaviour {
 
 	public Text Interstitial, Video, RewardVid, Banner;
 	public GameObject window;
+	public GameObject toggleButton;
 	public static PlatformAdsTesting instance;
 	void Awake(){
 		instance = this;
+	}
+
+	void OnEnable(){
+		FC_Event.OnSetUpDebugViewE += FC_Event_OnSetUpDebugViewE;
+	}
+
+	void OnDisable(){
+		FC_Event.OnSetUpDebugViewE -= FC_Event_OnSetUpDebugViewE;
+	}
+
+	void Start(){
+		FC_Event_OnSetUpDebugViewE();
+	}
+
+	void FC_Event_OnSetUpDebugViewE(){
+		// The toggle button shows only while the debug window's Ads flag is on.
+		toggleButton.SetActive(PlayerDebugMode.Instance.isAdsControllerEnabled);
 	}
 
 	public void CacheIntestitial(){

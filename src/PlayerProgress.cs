@@ -347,12 +347,14 @@ public class PlayerProgress : MonoBehaviour {
 	{
 		progressData.isUseSound = !progressData.isUseSound;
 		SaveData ();
+		FC_Event.OnUpdate_Setting_Sound ();
 	}
 
 	public void ToggleShadow()
 	{
 		progressData.isUseShadow = !progressData.isUseShadow;
 		SaveData ();
+		FC_Event.OnUpdate_Setting_Shadow ();
 	}
 	#endregion
 

@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the last analytics event sent. Instance is set only while analytics debugging is on, so
-/// FC_AnalyticController writes here only then.
+/// Shows the last analytics event sent; the window shows only while analytics debugging is on.
 /// </summary>
 public class UI_AnalyticDebugWindow : MonoBehaviour
 {
@@ -24,12 +23,12 @@ public class UI_AnalyticDebugWindow : MonoBehaviour
 
 	void Awake()
 	{
+		Instance = this;
 		FC_Event_OnSetUpDebugViewE();
 	}
 
 	void FC_Event_OnSetUpDebugViewE()
 	{
-		Instance = PlayerDebugMode.Instance.isDebugAnalytic ? this : null;
 		debugWindow.SetActive(PlayerDebugMode.Instance.isDebugAnalytic);
 	}
 

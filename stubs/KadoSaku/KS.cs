@@ -30,6 +30,11 @@ namespace KadoSaku.Api
 		{
 			Achievements.Add(new AchievementModel { Id = id, Name = name, Point = point });
 		}
+
+		public static void AddMail(string title, string customData)
+		{
+			Mails.Add(new MailModel { Title = title, CustomData = customData });
+		}
 	}
 
 	public static class KS

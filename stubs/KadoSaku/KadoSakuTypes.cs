@@ -35,7 +35,7 @@ namespace KadoSaku.Api.Types
 		string CustomData { get; }
 	}
 
-	// The stand-in server's records (built by KSServer.AddAchievement).
+	// The stand-in server's records (built by KSServer.AddAchievement / AddMail).
 	internal class AchievementModel : IAchievementModel, IAchievementActionModel, IPointModel
 	{
 		public string Id { get; set; }
@@ -43,6 +43,12 @@ namespace KadoSaku.Api.Types
 		public int Point { get; set; }
 		public IPointModel ReceivedPoint { get { return this; } }
 		public IList<IAchievementActionModel> AchievementActionList { get { return new List<IAchievementActionModel> { this }; } }
+	}
+
+	internal class MailModel : IMailModel
+	{
+		public string Title { get; set; }
+		public string CustomData { get; set; }
 	}
 }
 

@@ -13,9 +13,10 @@ public static class GameWorld
 	public static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-save-" + Environment.ProcessId);
 
 	/// <summary>
-	/// Opens the splash scene; with keepSave the previous start's progress is found again.
+	/// Opens the splash scene; with keepSave the previous start's progress is found again; with news the server holds a
+	/// news mail with that image file (as the example's --news).
 	/// </summary>
-	public static void Start(bool keepSave = false, bool debug = false)
+	public static void Start(bool keepSave = false, bool debug = false, string news = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
 		UnityHost.Reset();
@@ -26,6 +27,7 @@ public static class GameWorld
 		PlayerDebugMode.Instance.isAdsControllerEnabled = false;
 		PlatformController.mailResult = null;
 		Scenes.Register(debug);
+		if (news != null) Scenes.AddNews(news);
 		UnityHost.LoadScene(0);
 		UnityHost.Step();
 	}

@@ -4,6 +4,7 @@ using System.Reflection;
 using Fentaza.Analytics;
 using Fentaza.IAP;
 using Fentaza.PackageChecker;
+using Newtonsoft.Json.Linq;
 using Touchten.Social;
 using UnityEngine;
 using Xunit;
@@ -29,10 +30,10 @@ public class GarageGachaTests
 		GameWorld.Wait(wait);
 	}
 
-	// The garage row holds the ten cars of cars.json; a drag to i/9 centres car i.
+	// The garage row holds the cars of the list in use; a drag to i/(count - 1) centres car i.
 	static void ScrollTo(int i)
 	{
-		Assert.StartsWith("dragged", Program.Drag("svCars", i / 9f));
+		Assert.StartsWith("dragged", Program.Drag("svCars", i / (PlayerProgress.Instance.AvailableCars.Count - 1f)));
 		GameWorld.Wait(1f);
 	}
 
@@ -106,6 +107,7 @@ public class GarageGachaTests
 		GameWorld.Start(debug: true);
 		Tap("btnDebugCheat", 0f);
 		Tap("btnPlay", 8f);
+		Assert.True(PlayerProgress.Instance.AvailableCars.Count > JArray.Parse(PlayerProgress.Instance.json_Debug_AvaialbleCar.text).Count);
 		Tap("btnGarage", 3f);
 		ScrollTo(3);
 		Assert.Equal("Not Available", Shown("txtCarPrice"));

@@ -9,9 +9,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6, 11-15, 17-19 and 21 of the guide: free coins, settings, KadoSaku, Play Games, ads, analytics, the back key
-/// and the cross-promotion banners driven as a player would; the news image and the components that nothing in the
-/// scenes starts, called as their public methods say.
+/// Jobs 6, 11-15, 17-19 and 21 of the guide: free coins, settings, KadoSaku, Play Games, ads, analytics, the back key,
+/// the cross-promotion banners and the news window driven as a player would; the components that nothing in the scenes
+/// starts, called as their public methods say.
 /// </summary>
 public class PlatformJobTests
 {
@@ -109,6 +109,7 @@ public class PlatformJobTests
 		Assert.StartsWith("mailto:support@studio.example?subject=", mail);
 		Assert.Contains("Game%20Version%3a%20" + GameParam.GameVersion, mail);
 		GameWorld.Click("btnSound");
+		Assert.Equal(0f, UnityEngine.Object.FindObjectOfType<FC_EngineSound>().mEngineSound.volume);
 		GameWorld.Click("btnShadow");
 		GameWorld.Click("btnCloseSettings");
 		GameWorld.Wait(0.5f);
@@ -193,7 +194,10 @@ public class PlatformJobTests
 	[Fact]
 	public void TheThirdResultShowsAnInterstitialAndTheAdsPanelCachesAndShowsEachFormat()
 	{
-		GameWorld.ToMainMenu();
+		GameWorld.Start(debug: true);
+		GameWorld.Click("btnDebugAds");
+		GameWorld.Click("btnPlay");
+		GameWorld.Wait(8f);
 		Run();
 		Home();
 		Run();
@@ -290,29 +294,26 @@ public class PlatformJobTests
 
 	// Job 19
 	[Fact]
-	public void TheNewsImageLoadsFromAFileOrShowsTheFailure()
+	public void TheNewsMailShowsAtStartItsLinkOpensTheBackKeyClosesItAndAMissingImageShowsTheFailure()
 	{
-		GameWorld.ToMainMenu();
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests-news");
-		Directory.CreateDirectory(dir);
-		string png = Path.Combine(dir, "news.png");
-		File.WriteAllBytes(png, new Texture2D(64, 32).EncodeToPNG());
+		GameWorld.Start(news: "news.png");
+		GameWorld.Click("btnAgree");
+		GameWorld.Wait(8f);
 		var news = UnityEngine.Object.FindObjectOfType<D_ImageLoader>();
-		bool tapped = false;
-		news.SetButton(() => tapped = true);
-
-		news.LoadUrl(new Uri(png).AbsoluteUri);
-		GameWorld.Wait(0.5f);
+		Assert.Equal((4, 2), (news.mImage.sprite.texture.width, news.mImage.sprite.texture.height));
 		Assert.DoesNotContain("txtNewsLoading", GameWorld.Screen());
-		Assert.Equal(64, news.mImage.sprite.texture.width);
-		Assert.Equal(32, news.mImage.sprite.texture.height);
 		GameWorld.Click("btnNews");
-		Assert.True(tapped);
-
-		news.LoadUrl(new Uri(Path.Combine(dir, "missing.png")).AbsoluteUri);
+		Assert.Equal(new List<string> { "https://example.com/news" }, UnityHost.OpenedUrls);
+		Press(KeyCode.Escape);
 		GameWorld.Wait(0.5f);
-		Assert.Null(news.mImage.sprite);
+		Assert.DoesNotContain("btnNews", GameWorld.Screen());
+		Assert.Contains("button btnStart", GameWorld.Screen());
+
+		GameWorld.Start(news: "missing.png");
+		GameWorld.Click("btnAgree");
+		GameWorld.Wait(8f);
 		Assert.Contains("button btnNews", GameWorld.Screen());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<D_ImageLoader>().mImage.sprite);
 		Assert.True(GameWorld.Logged("Image loader OnImageFail"));
 	}
 

@@ -49,6 +49,7 @@ public class RunTests
 		GameWorld.Click("btnPlay");
 		GameWorld.Wait(8f);
 		Assert.Contains("text   txtFrameRate: FPS", GameWorld.Screen());
+		Assert.Contains("button btnAdsTest", GameWorld.Screen());
 		GameWorld.Click("btnCheatCoordinate");
 		Assert.Contains("txtCheatLog: OnGetCoordinate " + Car.transform.position, GameWorld.Screen());
 		GameWorld.Click("btnCheatCoins");

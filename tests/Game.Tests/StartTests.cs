@@ -26,5 +26,10 @@ public class StartTests
 		string screen = GameWorld.Screen();
 		Assert.Contains("button btnStart", screen);
 		Assert.Contains("txtCoin: 100", screen);
+		Assert.DoesNotContain("btnAdsTest", screen);
+
+		// T01's session count is saved at start: the next start reads it back.
+		GameWorld.Start(keepSave: true);
+		Assert.Equal(1, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_TotalAppSession);
 	}
 }
