@@ -1,6 +1,5 @@
 // Plain stand-in for ProCamera2D's shake extension (Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake), written from the
-// game's calls; not the library's code. Shakes nothing: remembers and prints which preset shakes.
-using System.Collections.Generic;
+// game's calls; not the library's code. Shakes nothing: prints which preset shakes.
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -9,18 +8,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 	{
 		public static readonly ProCamera2DShake Instance = new ProCamera2DShake();
 
-		/// <summary>Every preset shaken, in order.</summary>
-		public static readonly List<string> Shakes = new List<string>();
-
 		public void ShakeUsingPreset(string presetName)
 		{
-			Shakes.Add(presetName);
 			Debug.Log("[ProCamera2DShake] ShakeUsingPreset " + presetName);
-		}
-
-		public static void Reset()
-		{
-			Shakes.Clear();
 		}
 	}
 }

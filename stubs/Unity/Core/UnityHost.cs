@@ -79,7 +79,6 @@ namespace UnityEngine
 			KadoSaku.Api.KS.Reset();
 			GooglePlayGames.PlayGamesPlatform.Reset();
 			AudioController.Reset();
-			Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake.Reset();
 			Resources.assets.Clear();
 			Logs.Clear();
 			OpenedUrls.Clear();
