@@ -10,10 +10,11 @@ public static partial class Scenes
 
 	static void BuildMainScene()
 	{
-		canvas = Ui("Canvas", null).transform;
 		BuildWorld();
 		BuildGarage();
 		BuildGacha();
+		// The scene's canvas, last, is drawn over the three roots.
+		canvas = Ui("Canvas", null).transform;
 		BuildMainUI();
 	}
 }

@@ -1,7 +1,8 @@
-// The main scene's UI. The views that belong to the main game (menu, logo, gameplay, result, rental, news)
-// sit on a canvas under mainGameRoot, so FC_GameView hides them with the town while the garage or the gacha shows;
-// the windows every view uses (transition, settings, quit prompt, coins, share, notification, cross-promotion
-// banners, debug panels) and FC_GameView itself sit on the scene's canvas.
+// The main scene's UI. The views that belong to the main game (menu, logo, gameplay, result, news) sit on a
+// canvas under mainGameRoot, so FC_GameView hides them with the town while the garage or the gacha shows; the
+// windows every view uses (transition, settings, coins, share, notification, cross-promotion banners, debug
+// panels), the blocker, then the windows that raise it (rental offer, quit prompt) so that they are drawn over it,
+// and FC_GameView itself sit on the scene's canvas.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,17 +15,20 @@ public static partial class Scenes
 		BuildMainMenu(view);
 		BuildGameplay(view);
 		BuildGameOver(view);
-		BuildRentCar(view);
 		BuildNews(view);
 
 		BuildScreenTransition(canvas);
 		BuildSettings(canvas);
-		BuildQuitPrompt(canvas);
 		BuildCoin(canvas);
 		BuildShare(canvas);
 		BuildNotification(canvas);
 		BuildBanners(canvas);
 		BuildDebugPanels(canvas);
+
+		var blocker = Add<UI_Handler_OnKadoSakuView>(Ui("KadoSakuView", canvas));
+		blocker.img_blocker = Tinted(Img("imgBlocker", blocker.transform, false), 0.5f).gameObject;
+		BuildRentCar(canvas);
+		BuildQuitPrompt(canvas);
 
 		var gameView = Add<FC_GameView>(Obj("GameView", canvas));
 		gameView.MainGame = mainGameRoot;
@@ -273,8 +277,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The debug views the splash's debug settings turn on: cheat panel, frame rate, analytics, the ads test panel,
-	/// and the blocker raised while the KadoSaku view (or another modal) is up.
+	/// The debug views the splash's debug settings turn on: cheat panel, frame rate, analytics, the ads test panel.
 	/// </summary>
 	static void BuildDebugPanels(Transform parent)
 	{
@@ -310,8 +313,5 @@ public static partial class Scenes
 		Btn("btnCacheBanner", w, ads.CacheBanner);
 		Btn("btnShowBanner", w, ads.ShowBanner);
 		Btn("btnDestroyBanner", w, ads.DestroyBanner);
-
-		var blocker = Add<UI_Handler_OnKadoSakuView>(Ui("KadoSakuView", parent));
-		blocker.img_blocker = Tinted(Img("imgBlocker", blocker.transform, false), 0.5f).gameObject;
 	}
 }

@@ -73,10 +73,28 @@ public static class Program
 		if (button == null) return "no button " + name;
 		if (!go.activeInHierarchy) return name + " is not shown";
 		if (!button.IsInteractable()) return name + " is not interactable";
+		if (Covered(go)) return name + " is covered";
 		// As Unity's event system does, an exception in a listener is logged and the app goes on.
 		try { button.OnPointerClick(new PointerEventData(null)); }
 		catch (Exception e) { Debug.LogException(e); }
 		return "tapped " + name;
+	}
+
+	// As Unity's raycaster does, an active blocker image that the game raised takes a tap meant for a button drawn
+	// before it (earlier in the hierarchy, scene roots in their order).
+	static bool Covered(GameObject button)
+	{
+		var drawn = new System.Collections.Generic.List<GameObject>();
+		foreach (GameObject root in UnityHost.AllObjects.Where(go => go.transform.parent == null)) Draw(root.transform, drawn);
+		return UnityHost.AllObjects.SelectMany(go => new[] {
+			go.GetComponent<UI_Handler_OnKadoSakuView>()?.img_blocker, go.GetComponent<GachaController>()?.gachaUI_blocker })
+			.Any(blocker => blocker != null && blocker.activeInHierarchy && drawn.IndexOf(blocker) > drawn.IndexOf(button));
+	}
+
+	static void Draw(Transform t, System.Collections.Generic.List<GameObject> drawn)
+	{
+		drawn.Add(t.gameObject);
+		for (int i = 0; i < t.childCount; i++) Draw(t.GetChild(i), drawn);
 	}
 
 	// A drag of the ScrollRect with this name to a horizontal position, with the drag handlers on its object.

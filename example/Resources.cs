@@ -44,7 +44,7 @@ public static partial class Scenes
 		FC_BemperChaser bumper;
 		GameObject car = ChaserBody(name, out bumper);
 		var chaser = Add<AI_CarChaser>(car);
-		chaser.enginePower = 12f;
+		chaser.enginePower = 2000f;
 		chaser.maxSteer = 30f;
 		chaser.maxSpeed = 10f;
 		chaser.mRigid = car.GetComponent<Rigidbody>();

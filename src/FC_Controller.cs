@@ -35,6 +35,8 @@ public class FC_Controller : MonoBehaviour
 		FC_Event.OnResetGameE		+= FC_Event_OnResetGameE;
 		FC_Event.OnExtraScoreE		+= AddScore;
 		FC_Event.OnGetCoinE			+= FC_Event_OnGetCoinE;
+		FC_Event.OnPauseButtonE		+= FC_Event_OnPauseButtonE;
+		FC_Event.OnGamePauseE		+= FC_Event_OnGamePauseE;
 	}
 	void OnDisable()
 	{
@@ -44,6 +46,8 @@ public class FC_Controller : MonoBehaviour
 		FC_Event.OnResetGameE		-= FC_Event_OnResetGameE;
 		FC_Event.OnExtraScoreE		-= AddScore;
 		FC_Event.OnGetCoinE			-= FC_Event_OnGetCoinE;
+		FC_Event.OnPauseButtonE		-= FC_Event_OnPauseButtonE;
+		FC_Event.OnGamePauseE		-= FC_Event_OnGamePauseE;
 	}
 	/// <summary>
 	/// The scene opens on the main menu, where the back key works.
@@ -85,6 +89,19 @@ public class FC_Controller : MonoBehaviour
 		UpdateScore();
 
 		mTankController.StartEngine();
+		// The back key pauses the run instead of asking to quit.
+		FC_Event.OnUpdateCurrentView(Views.VIEW_IN_GAME);
+	}
+	/// <summary>
+	/// btnPause and the back key pause a running run and resume a paused one.
+	/// </summary>
+	void FC_Event_OnPauseButtonE()
+	{
+		if (isGameRunning) FC_Event.OnGamePause(Time.timeScale > 0f ? 0f : 1f);
+	}
+	void FC_Event_OnGamePauseE(float timeScale)
+	{
+		Time.timeScale = timeScale;
 	}
 	void FC_Event_OnGetCoinE()
 	{

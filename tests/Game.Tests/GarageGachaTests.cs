@@ -89,7 +89,8 @@ public class GarageGachaTests
 		Assert.Equal(("Platform Coupe", "LOGIN"), (Shown("txtCarName"), Shown("txtCarPrice")));
 		Tap("btnUseOrBuy", 2f);
 		Assert.Equal("CLAIM", Shown("txtCarPrice"));
-		Tap("btnUseOrBuy", 2f);
+		// Back in the menu, the rental check's blocker is up for a second after the reset.
+		Tap("btnUseOrBuy", 3f);
 		Assert.Equal("Car_006", Data.CurrentCarID);
 
 		Tap("btnGarage", 3f);

@@ -407,7 +407,7 @@ public class PlatformJobTests
 		GameWorld.Wait(2.1f);
 		Assert.False(car.activeSelf);
 
-		// The stand-in's wheel colliders do not move the car: it stalls and leaves after 5 s.
+		// At the setting's default engine power (12) the wheels barely move a 1500 mass: it stalls and leaves after 5 s.
 		car.SetActive(true);
 		chaser.StartEngine();
 		GameWorld.Wait(4.5f);

@@ -75,24 +75,78 @@ public class RunTests
 		Assert.True(Car.GetCarMotor().isEngineTurnedOn);
 		Assert.True(ChasersOut);
 
-		GameWorld.Wait(2f);
 		UnityHost.KeyDown(KeyCode.A);
 		GameWorld.Wait(1f);
 		UnityHost.KeyUp(KeyCode.A);
-		GameWorld.Wait(18f);
+		GameWorld.Wait(1f);
 		Assert.True(Mathf.Abs(Car.transform.position.z) > 1f, "A steered the car off its straight road");
-		Assert.Contains("text   txtStar: 2", GameWorld.Screen());
 
+		// Space ends the run before the chasers do.
 		Tap(KeyCode.Space);
 		GameWorld.Wait(3f);
 		int score = PlayerProgress.Instance.LastScore;
-		Assert.InRange(score, GameParam.ScorePerStar, 30);
+		Assert.InRange(score, 2, 4);
 		Assert.Equal(score, PlayerProgress.Instance.progressData.HighScore);
 		screen = GameWorld.Screen();
-		foreach (string line in new[] { "txtCurrentScore: 0" + score, "txtTopScore: 0" + score, "txtGacha: get new car", "txtAds: free money", "button btnKadoSakuLogin" })
+		foreach (string line in new[] { "txtCurrentScore: " + score.ToString("D3"), "txtTopScore: " + score.ToString("D3"), "txtGacha: get new car", "txtAds: free money", "button btnKadoSakuLogin" })
 			Assert.Contains(line, screen);
 		Assert.Contains(new KeyValuePair<string, int>("56d02429ece694753a169378", score), KSServer.Scores);
 		Assert.Contains(TTAnalytics.SentEvents, e => e.Key == "endPlay" && (int)e.Value["score"] == score);
+	}
+
+	static float NearestChaser()
+	{
+		return UnityHost.AllObjects.Where(go => go.activeInHierarchy && go.GetComponent<AI_CarChaser>() != null)
+			.Min(go => Vector3.Distance(go.transform.position, Car.transform.position));
+	}
+
+	[Fact]
+	public void AChaserDrivesAtThePlayerAndItsRamCostsHealth()
+	{
+		GameWorld.ToMainMenu();
+		// Northward from the crossing the road is clear: only a chaser can cost the car health.
+		Car.transform.position = Vector3.zero;
+		Car.transform.rotation = Quaternion.identity;
+		GameWorld.Click("btnStart");
+		Assert.InRange(NearestChaser(), 9.8f, 14.2f);
+		FC_TankHealth health = Car.GetComponent<FC_TankHealth>();
+		int max = Car.GetComponent<FC_Tank_Setting>().MaxCarHealth;
+		for (int i = 0; i < 100 && health.CurrentCarHealth == max; i++) GameWorld.Wait(0.1f);
+		Assert.Equal(max - 1, health.CurrentCarHealth);
+		Assert.True(NearestChaser() < 5f, "the chaser closed in on the car");
+	}
+
+	[Fact]
+	public void ThePauseButtonStopsTheScoreAndTheClockAndASecondTapGoesOnAsDoesTheBackKey()
+	{
+		GameWorld.ToMainMenu();
+		GameWorld.Click("btnStart");
+		GameWorld.Wait(2.5f);
+		Assert.Equal("tapped btnPause", GameWorld.Click("btnPause"));
+		float clock = Time.time;
+		GameWorld.Wait(5f);
+		Assert.Equal(clock, Time.time);
+		Assert.Contains("txtScore: 002", GameWorld.Screen());
+
+		GameWorld.Click("btnPause");
+		GameWorld.Wait(1f);
+		Assert.Contains("txtScore: 003", GameWorld.Screen());
+		Tap(KeyCode.Escape);
+		GameWorld.Wait(2f);
+		Assert.Contains("txtScore: 003", GameWorld.Screen());
+		Assert.DoesNotContain("btnQuit", GameWorld.Screen());
+	}
+
+	[Fact]
+	public void UnderTheRentalOfferBtnStartIsCoveredWhileTheOffersButtonsWork()
+	{
+		GameWorld.ToMainMenu();
+		PlayerProgress.Instance.progressData.RentCarTimer = 0;
+		PlayRunAndGoHome();
+		Assert.Equal("btnStart is covered", GameWorld.Click("btnStart"));
+		Assert.Equal("tapped btnNoRent", GameWorld.Click("btnNoRent"));
+		GameWorld.Wait(1f);
+		Assert.Equal("tapped btnStart", GameWorld.Click("btnStart"));
 	}
 
 	[Fact]

@@ -51,18 +51,62 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Keeps the values the car scripts set; there is no wheel physics, so it never touches ground.</summary>
+	/// <summary>
+	/// The plainest wheel model: full grip, no suspension and no slip (it reports no ground hit). Drive moves the
+	/// body the wheels sit under, once each fixed step before the bodies move.
+	/// </summary>
 	public class WheelCollider : Collider
 	{
 		[SerializeField] float m_MotorTorque;
 		[SerializeField] float m_BrakeTorque;
 		[SerializeField] float m_SteerAngle;
+		[SerializeField] float m_Radius = 0.5f;	// Unity's default radius; no caller sets it
 
 		public float motorTorque { get { return m_MotorTorque; } set { m_MotorTorque = value; } }
 		public float brakeTorque { get { return m_BrakeTorque; } set { m_BrakeTorque = value; } }
 		public float steerAngle { get { return m_SteerAngle; } set { m_SteerAngle = value; } }
 
 		public bool GetGroundHit(out WheelHit hit) { hit = default(WheelHit); return false; }
+
+		/// <summary>
+		/// Each live wheel's motor torque / radius pushes the body along its forward and its brake torque / radius
+		/// slows it (forces, over the body's mass); the sideways velocity is dropped; the body turns at speed x
+		/// tan(steer angle of the front wheels) / wheelbase, front, back and wheelbase taken from the wheels' positions
+		/// along the body's forward.
+		/// </summary>
+		internal static void Drive(Rigidbody body, float dt)
+		{
+			Transform t = body.transform;
+			var wheels = new List<WheelCollider>();
+			var along = new List<float>();
+			float push = 0f, brake = 0f, back = float.MaxValue, front = float.MinValue;
+			foreach (WheelCollider w in body.GetComponentsInChildren<WheelCollider>(false))
+			{
+				if (!w.IsLive) continue;
+				float z = Vector3.Dot(w.transform.position - t.position, t.forward);
+				wheels.Add(w);
+				along.Add(z);
+				back = System.Math.Min(back, z);
+				front = System.Math.Max(front, z);
+				push += w.m_MotorTorque / w.m_Radius;
+				brake += Mathf.Abs(w.m_BrakeTorque / w.m_Radius);
+			}
+			if (wheels.Count == 0) return;
+
+			float m = body.mass > 0f ? body.mass : 1f;
+			Vector3 v = body.velocity, up = t.up;
+			float speed = Mathf.MoveTowards(Vector3.Dot(v, t.forward) + push / m * dt, 0f, brake / m * dt);
+			float wheelbase = front - back, steer = 0f;
+			int steering = 0;
+			for (int i = 0; i < wheels.Count; i++)
+				if (along[i] > back + wheelbase / 2f) { steer += wheels[i].m_SteerAngle; steering++; }
+			if (steering > 0 && wheelbase > 1e-3f)
+			{
+				double turn = speed * System.Math.Tan(steer / steering * System.Math.PI / 180.0) / wheelbase * dt;
+				t.rotation = Quaternion.AngleAxis((float)turn * Mathf.Rad2Deg, up) * t.rotation;
+			}
+			body.velocity = t.forward * speed + up * Vector3.Dot(v, up);
+		}
 	}
 
 	public struct WheelHit

@@ -6,8 +6,9 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Plain physics: box colliders are world axis-aligned boxes; casts hit the nearest live box on the mask
-	/// (triggers included, a box holding the cast's origin is not hit); each fixed step integrates the bodies,
-	/// then sends trigger and collision enter/exit for pairs of overlapping boxes where one side has a Rigidbody.
+	/// (triggers included, a box holding the cast's origin is not hit); each fixed step drives the bodies on wheel
+	/// colliders and integrates the bodies, then sends trigger and collision enter/exit for pairs of overlapping
+	/// boxes where one side has a Rigidbody.
 	/// There is no collision response.
 	/// </summary>
 	public static class Physics
@@ -72,9 +73,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Called by the player loop once per fixed step, after every FixedUpdate: moves the bodies, then sends
-		/// OnTriggerEnter/OnTriggerExit(Collider) or OnCollisionEnter/OnCollisionExit(Collision) to both sides of
-		/// each pair that starts or stops overlapping (to the collider's object and, if different, its body's).
+		/// Called by the player loop once per fixed step, after every FixedUpdate: drives the bodies on wheels
+		/// (WheelCollider.Drive) and moves them, then sends OnTriggerEnter/OnTriggerExit(Collider) or
+		/// OnCollisionEnter/OnCollisionExit(Collision) to both sides of each pair that starts or stops overlapping
+		/// (to the collider's object and, if different, its body's).
 		/// A pair whose collider is destroyed, disabled or inactive is dropped without an exit.
 		/// </summary>
 		internal static void Internal_FixedStep(float dt)
@@ -82,7 +84,11 @@ namespace UnityEngine
 			Rigidbody.all.RemoveAll(r => !r);
 			Collider.all.RemoveAll(c => !c);
 			foreach (Rigidbody rb in Rigidbody.all.ToArray())
-				if (rb.IsLive) rb.Step(dt, gravity);
+				if (rb.IsLive)
+				{
+					WheelCollider.Drive(rb, dt);
+					rb.Step(dt, gravity);
+				}
 
 			var shapes = new List<Shape>();
 			foreach (Collider c in Collider.all)
