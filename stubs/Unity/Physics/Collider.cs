@@ -60,7 +60,7 @@ namespace UnityEngine
 		[SerializeField] float m_MotorTorque;
 		[SerializeField] float m_BrakeTorque;
 		[SerializeField] float m_SteerAngle;
-		[SerializeField] float m_Radius = 0.5f;	// Unity's default radius; no caller sets it
+		const float Radius = 0.5f;	// Unity's default wheel radius; no caller sets one
 
 		public float motorTorque { get { return m_MotorTorque; } set { m_MotorTorque = value; } }
 		public float brakeTorque { get { return m_BrakeTorque; } set { m_BrakeTorque = value; } }
@@ -88,8 +88,8 @@ namespace UnityEngine
 				along.Add(z);
 				back = System.Math.Min(back, z);
 				front = System.Math.Max(front, z);
-				push += w.m_MotorTorque / w.m_Radius;
-				brake += Mathf.Abs(w.m_BrakeTorque / w.m_Radius);
+				push += w.m_MotorTorque / Radius;
+				brake += Mathf.Abs(w.m_BrakeTorque / Radius);
 			}
 			if (wheels.Count == 0) return;
 
