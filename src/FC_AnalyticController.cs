@@ -147,9 +147,10 @@ public class FC_AnalyticController : MonoBehaviour
     /// <summary>
     /// Runs once per launch after saved data is loaded. dayDiff counts calendar days in local time
     /// between the stored date and today. A stored date of yesterday gives 1: the streak grows and
-    /// today's count restarts at 1. Three days ago gives 3: both day totals grow by 3 and the
-    /// streak resets to 0. The same day (0) or a clock moved back (negative) changes no counter,
-    /// but the stored date is still set to today.
+    /// today's count restarts at 0, so the app-open event that follows counts this session as 1.
+    /// Three days ago gives 3: both day totals grow by 3 and the streak resets to 0. The same day
+    /// (0) or a clock moved back (negative) changes no counter, but the stored date is still set
+    /// to today.
     /// </summary>
     private void ConsecutiveDayCount()
     {
@@ -168,12 +169,12 @@ public class FC_AnalyticController : MonoBehaviour
         if (dayDiff == 1)
         {
             analyticSaveData.AnalyticSaveData_ConsecutiveDayCount += 1;
-            analyticSaveData.AnalyticSaveData_PlaySessionToday = 1;
+            analyticSaveData.AnalyticSaveData_PlaySessionToday = 0;
         }
         else if (dayDiff >= 2)
         {
             analyticSaveData.AnalyticSaveData_ConsecutiveDayCount = 0;
-            analyticSaveData.AnalyticSaveData_PlaySessionToday = 1;
+            analyticSaveData.AnalyticSaveData_PlaySessionToday = 0;
         }
 
         // Stored as midnight of today, so the next subtraction from today.Date gives whole days.
@@ -261,6 +262,7 @@ public class FC_AnalyticController : MonoBehaviour
             customEventParam.Add("eventCounter", EventCounter);
             customEventParam.Add("timesSessionsToday", CurrentPlayTimes);
             TTAnalytics.SendCustomEvent(customEventName, customEventParam);
+            SaveAnalyticData();
 
             if (UI_AnalyticDebugWindow.Instance == null) return;
             // GetEpochTime is read again for the debug text, so it can differ from the sent
@@ -270,8 +272,6 @@ public class FC_AnalyticController : MonoBehaviour
                 GetUTC(), GetEpochTime(), analyticSaveData.AnalyticSaveData_ConsecutiveDayCount, eventsCounter,
                 analyticSaveData.AnalyticSaveData_PlaySessionToday);
             UI_AnalyticDebugWindow.Instance.DebugAnalytic(msg);
-
-            SaveAnalyticData();
         }
     }
 
@@ -447,7 +447,7 @@ public class FC_AnalyticController : MonoBehaviour
             TTAnalytics.SendCustomEvent(customEventName, customEventParam);
 
             if (UI_AnalyticDebugWindow.Instance == null) return;
-            var msg = string.Format("T08\nlogTime: {0}\neventCounter: {1}\ncarID: {2}\nsessionCount: {3}\ndayCount: {4}\nplayCount: {5}",GetEpochTime(),eventsCounter,PlayerProgress.Instance.GetCurrentCarID(),analyticSaveData.AnalyticSaveData_TotalAppSession,analyticSaveData.AnalyticSaveData_TotalDaySinceInstalled,analyticSaveData.AnalyticSaveData_TotalPlaySession);
+            var msg = string.Format("T08\nlogTime: {0}\neventCounter: {1}\ncarID: {2}\nsessionCount: {3}\ndayCount: {4}\nplayCount: {5}",GetEpochTime(),eventsCounter,carID,analyticSaveData.AnalyticSaveData_TotalAppSession,analyticSaveData.AnalyticSaveData_TotalDaySinceInstalled,analyticSaveData.AnalyticSaveData_TotalPlaySession);
             UI_AnalyticDebugWindow.Instance.DebugAnalytic(msg);
         }
     }

@@ -84,7 +84,10 @@ public class InitData : MonoBehaviour {
 			DebugInit("Get Achievement List");
 			KadoSaku.Api.KS.Achievement.GetAchievementList(new KadoSaku.Api.KadoSakuDelegate<IAchievementListResult>((IAchievementListResult result) =>
 				{
-					PlatformController.instance.SetUpAchievementList = result.AchievementList;
+					// On error the list is left unchanged and the queue still moves on.
+					if (result.Error == null) {
+						PlatformController.instance.SetUpAchievementList = result.AchievementList;
+					}
 					arg.OnNext(Unit.Default);
 					arg.OnCompleted();
 				}));

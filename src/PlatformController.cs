@@ -95,13 +95,13 @@ public class PlatformController : MonoBehaviour {
 	Dictionary<string, IAchievementModel> achievementList = new Dictionary<string, IAchievementModel> ();
 
 	/// <summary>
-	/// Keyed by achievement Name. Dictionary.Add throws on a name that is already present, so each
-	/// name can be added only once.
+	/// Keyed by achievement Name. A name that is already present is replaced, so a second list
+	/// (two fetches in flight) adds nothing twice.
 	/// </summary>
 	public IList<IAchievementModel> SetUpAchievementList {
 		set {
 			for (int i = 0; i < value.Count; i++) {
-				achievementList.Add (value [i].Name, value [i]);
+				achievementList [value [i].Name] = value [i];
 			}
 		}
 	}
@@ -583,6 +583,7 @@ public class PlatformController : MonoBehaviour {
 			callback();
 		}
 		FC_Event.OnUpdateNotif("Goggle Play Service Disconnected");
+		PlayerProgress.Instance.progressData.isLoginGPGS = false;
 		PlayerProgress.Instance.SaveData();
 	}
 	/// <summary>

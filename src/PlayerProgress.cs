@@ -437,8 +437,8 @@ public class PlayerProgress : MonoBehaviour {
 		DateTime lastLogin = DateTime.Parse(progressData.LastTimeLogin);
 		DateTime now = DateTime.Now;
 
-		// Both countdowns lose the same interval. The stamp only moves while coins are pending, so
-		// once they are ready the interval keeps growing from the old stamp.
+		// Both countdowns lose the same interval, and the stamp moves, so the next call measures
+		// only the time after this one. Ready coins keep a LeftTime of 0.
 		double timeInterval = (now - lastLogin).TotalSeconds;
 
 		//check rent car time
@@ -460,6 +460,8 @@ public class PlayerProgress : MonoBehaviour {
 		}
 		else
 		{
+			progressData.LeftTime = 0;
+			progressData.LastTimeLogin = System.DateTime.Now.ToString ();
 			isMoneyReady = true;
 		}
 
@@ -480,6 +482,11 @@ public class PlayerProgress : MonoBehaviour {
 			progressData.LeftTime = GameParam.PeriodicTime [progressData.periodicIndex] * 60;
 		}
 
+		// The rent timer loses the time since the last stamp before the stamp moves (an empty
+		// stamp, as LoadData allows, has no time to measure).
+		if (progressData.LastTimeLogin != string.Empty) {
+			UpdateRentCarTime ((DateTime.Now - DateTime.Parse (progressData.LastTimeLogin)).TotalSeconds);
+		}
 		progressData.LastTimeLogin = System.DateTime.Now.ToString ();
 		isMoneyReady = false;
 
@@ -506,14 +513,17 @@ public class PlayerProgress : MonoBehaviour {
 		}
 		else
 		{
+			// Kept at 0 once ready, so a later, shorter interval does not make it pending again.
+			progressData.RentCarTimer = 0;
 			isRentCarReady = true;
 		}			
 	}
 
 	public void ResetRentCarTime()
 	{
-		// Minutes to seconds. Also moves the stamp shared with free coins, so both countdowns are
-		// next measured from here.
+		// The free-coin countdown first loses the time since the last stamp. Minutes to seconds.
+		// Also moves the stamp shared with free coins, so both countdowns are next measured from here.
+		SetRewardTime (false);
 		progressData.RentCarTimer = GameParam.RentTime * 60;
 		progressData.LastTimeLogin = System.DateTime.Now.ToString ();
 		isRentCarReady = false;

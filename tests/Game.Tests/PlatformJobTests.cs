@@ -156,13 +156,15 @@ public class PlatformJobTests
 		Assert.Equal("result_login", Sent("ttPlatform").Single()["source"]);
 	}
 
-	// Job 12: claiming points tells the points, and a second claim that it is already claimed.
+	// Job 12: claiming points tells the points, and a second claim that it is already claimed; a second achievement
+	// list (as when two fetches are in flight) replaces the first one's names.
 	[Fact]
 	public void ClaimingKadoPointsTellsThePointsThenThatTheyAreClaimed()
 	{
 		GameWorld.ToMainMenu();
 		PlatformController.ShowLogin(null);
 		GameWorld.Wait(1.5f);
+		PlatformController.instance.GetAchievementData();
 		int done = 0;
 		PlatformController.instance.TriggerKadoPoin("score_10", () => done++);
 		Assert.Contains("txtNotif: Success | You Get 10 Kado Poin", GameWorld.Screen());
@@ -187,6 +189,7 @@ public class PlatformJobTests
 
 		PlatformController.LogOutGPGS(null);
 		Assert.False(PlatformController.IsAuthenticated);
+		Assert.False(PlayerProgress.Instance.progressData.isLoginGPGS);
 		Assert.Contains("txtNotif: Goggle Play Service Disconnected", GameWorld.Screen());
 	}
 

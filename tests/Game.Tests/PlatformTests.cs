@@ -30,8 +30,10 @@ public class PlatformTests
 		StartWithLastSession(1, 2);
 		AnalyticSaveData data = FC_AnalyticController.Instance.analyticSaveData;
 		Assert.Equal(3, data.AnalyticSaveData_ConsecutiveDayCount);
-		Assert.Equal(1, data.AnalyticSaveData_PlaySessionToday);
 		Assert.Equal(1, data.AnalyticSaveData_TotalDaySinceInstalled);
+		GameWorld.Click("btnAgree");
+		GameWorld.Wait(8f);
+		Assert.Equal(1, TTAnalytics.SentEvents.Single(e => e.Key == "userIdentifier").Value["timesSessionsToday"]);
 
 		StartWithLastSession(3, 2);
 		data = FC_AnalyticController.Instance.analyticSaveData;

@@ -73,6 +73,30 @@ public class ProgressTests
 		Assert.True(progress.IsRentReady);
 	}
 
+	// Free coins and the rent timer share one stamp: each interval comes off both countdowns once, whatever moves it.
+	[Fact]
+	public void EachIntervalSinceTheSharedStampComesOffBothCountdownsOnce()
+	{
+		PlayerProgress progress = NewProgress();
+		PlayerProgress_Data data = progress.progressData;
+		data.LeftTime = 0;
+		data.RentCarTimer = 600;
+		data.LastTimeLogin = DateTime.Now.AddSeconds(-100).ToString();
+		progress.SetRewardTime(true);
+		progress.SetRewardTime(true);
+		Assert.True(progress.isFreeMoneyReady);
+		Assert.InRange(data.RentCarTimer, 496, 501);
+
+		data.LastTimeLogin = DateTime.Now.AddSeconds(-100).ToString();
+		progress.ResetFreeMoney();
+		Assert.InRange(data.RentCarTimer, 393, 401);
+
+		data.LastTimeLogin = DateTime.Now.AddSeconds(-100).ToString();
+		progress.ResetRentCarTime();
+		Assert.InRange(data.LeftTime, 196, 201);
+		Assert.Equal(GameParam.RentTime * 60, data.RentCarTimer);
+	}
+
 	[Fact]
 	public void RestoredStoreIdsUnlockTheirCarsAndNamesReadWithSpaces()
 	{
