@@ -39,6 +39,7 @@ public class D_ImageLoader : MonoBehaviour
         // Does nothing when no button is assigned.
         if(loaderBtn) {
             btnCallback = callback;
+            loaderBtn.onClick.RemoveListener(OnBtnClick);
             loaderBtn.onClick.AddListener(OnBtnClick);
         }
     }
@@ -54,7 +55,9 @@ public class D_ImageLoader : MonoBehaviour
     {
         mImage.gameObject.SetActive(false);
         loadingLoader.gameObject.SetActive(true);
-        // The url doubles as the key passed to the download.
+        // The url doubles as the key passed to the download. A download still running for an
+        // earlier url is stopped, so only the latest url sets the image.
+        StopAllCoroutines();
         StartCoroutine(DownloadImage(url, LoadImage));
     }
 

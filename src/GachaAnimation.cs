@@ -94,6 +94,8 @@ public class GachaAnimation : MonoBehaviour
 		if (!canSkip) return;
 
 		scratchAnim.Kill();
+		rect_voucher.transform.GetChild(0).gameObject.SetActive(true);
+		rect_voucher.transform.GetChild(1).gameObject.SetActive(true);
 		rect_voucher.transform.localScale = Vector2.one;
 		rect_voucher.anchoredPosition = Vector2.zero;
 		scracthImg.enabled = false;

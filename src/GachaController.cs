@@ -116,11 +116,11 @@ public class GachaController : MonoBehaviour
 		ui_afterTruck.SetActive(false);
 
 		ScreenShotSystem.instance.DisableScreenshot();
-		// waitTruckThenShowUI is shared, so any pending callbacks from an earlier sequence are
-		// killed before it is reused.
+		// waitTruckThenShowUI is shared, so any pending callbacks from an earlier sequence run at
+		// once (the back key and the draw's analytics) before it is reused.
 		if (waitTruckThenShowUI != null && waitTruckThenShowUI.IsActive())
 		{
-			waitTruckThenShowUI.Kill();
+			waitTruckThenShowUI.Complete(true);
 		}
 		waitTruckThenShowUI = DOTween.Sequence();
 		// The world is hidden after 0.3 s, once the gacha view has started to come back.

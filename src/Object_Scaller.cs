@@ -35,6 +35,8 @@ public class Object_Scaller: MonoBehaviour
         {
             scroll_tween.Kill(false);
         }
+		// Cleared now, so a ShowThis during the scaling stops it and shows the object again.
+		isWindowShowed = false;
 		scroll_tween = objectToScale.DOScale (hideScale, animTime).SetEase (animEase).SetUpdate (UpdateType.Fixed, true).OnComplete (onHideComplete);
 
     }

@@ -34,6 +34,8 @@ public class UI_CanvasFader : MonoBehaviour
         {
             fader_tween.Kill(false);
         }
+        // Cleared now, so a ShowThis during the fade stops it and shows the canvas again.
+        isWindowShowed = false;
         fader_tween = canvasToFade.DOFade(hideAlpha, animTime).SetEase(animEase).SetUpdate(UpdateType.Fixed, true).OnComplete(onHideComplete);
 
 	}

@@ -43,7 +43,12 @@ public class UI_NotifLine : MonoBehaviour
 	{
 		this.hideCompleteCallback = callback;
 
-		if (!isWindowShowed) return;
+		// A line already hidden calls back at once.
+		if (!isWindowShowed)
+		{
+			if (callback != null) callback();
+			return;
+		}
 
 		if (animSequence != null && animSequence.IsActive())
 		{

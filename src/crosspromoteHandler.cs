@@ -47,8 +47,10 @@ public class crosspromoteHandler : MonoBehaviour {
     }
 
     IEnumerator BannerTransition () {
+        // All banners are hidden, so one left showing when the component was disabled does not stay.
         // Rotation starts from a random banner. Each pass hides the current one, steps to the next
         // (wrapping to 0), shows it and waits 5 seconds.
+        DisableBanners ();
         index = Random.Range(0, banners.Length);
         
         while (showBanner) {

@@ -33,6 +33,13 @@ namespace DG.Tweening
 			Deactivate();
 		}
 
+		/// <summary>Jumps to the end and runs OnComplete; with withCallbacks a sequence also runs the inner callbacks not yet reached.</summary>
+		public void Complete(bool withCallbacks)
+		{
+			if (withCallbacks) Goto(duration);
+			else Kill(true);
+		}
+
 		internal void Deactivate()
 		{
 			if (!active) return;

@@ -314,6 +314,16 @@ public class PlatformJobTests
 		Assert.DoesNotContain("txtNewsLoading", GameWorld.Screen());
 		GameWorld.Click("btnNews");
 		Assert.Equal(new List<string> { "https://example.com/news" }, UnityHost.OpenedUrls);
+
+		// Loaded again while an earlier load still waits on its server: that load, failing later, leaves the image alone.
+		var server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		server.Start();
+		news.LoadUrl("http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port + "/old.png");
+		news.LoadUrl(new Uri(Path.Combine(AppContext.BaseDirectory, "news.png")).AbsoluteUri);
+		GameWorld.Wait(1f);
+		server.Stop();
+		GameWorld.Wait(1f);
+		Assert.NotNull(news.mImage.sprite);
 		Press(KeyCode.Escape);
 		GameWorld.Wait(0.5f);
 		Assert.DoesNotContain("btnNews", GameWorld.Screen());
@@ -534,6 +544,14 @@ public class PlatformJobTests
 		Assert.Equal(1, done);
 		Assert.False(scratch.enabled);
 		Assert.Equal(new[] { "resetState", "doScratch" }, gacha.scratchAnimator.TriggerLog);
+
+		// A tap while the next voucher (its content hidden) moves in skips to the end, content shown.
+		prize.SetActive(false);
+		gacha.PlayAnimation(new Vector2(0f, -300f), () => done++);
+		GameWorld.Wait(0.5f);
+		typeof(GachaAnimation).GetMethod("SkipAnim", serialized).Invoke(gacha, null);
+		Assert.Equal(2, done);
+		Assert.True(prize.activeSelf);
 	}
 
 	// Job 21: the UI faders and scalers.
@@ -568,5 +586,10 @@ public class PlatformJobTests
 		Assert.True(hidden);
 		Assert.All(new Component[] { canvasFader, imageFader, fadeScale, scaler, scroller, objectScaler }, c => Assert.False(c.gameObject.activeSelf));
 		Assert.Equal(0f, fadeScale.canvasToFade.alpha, 3);
+
+		// The notification line, already hidden, still calls back when asked to hide.
+		bool lineHidden = false;
+		UnityEngine.Object.FindObjectOfType<UI_Notification>().notifLine.HideThis(() => lineHidden = true);
+		Assert.True(lineHidden);
 	}
 }

@@ -7,13 +7,15 @@ namespace UnityEngine.Events
 
 	/// <summary>
 	/// Listeners added at run time, called in the order they were added. A listener added during Invoke
-	/// takes effect from the next Invoke. An exception from a listener goes to the caller.
+	/// takes effect from the next Invoke; RemoveListener takes out every copy of the listener. An exception
+	/// from a listener goes to the caller.
 	/// </summary>
 	public class UnityEvent
 	{
 		private readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.RemoveAll(l => l == call); }
 
 		public void Invoke()
 		{
