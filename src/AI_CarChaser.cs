@@ -119,7 +119,10 @@ public class AI_CarChaser : MonoBehaviour {
         // had.
         if (targetDistance > 2) {
             forwardPower = enginePower * accelDirection;
-            brake = 0;
+            // A zero direction is the back-off's braking phase: the brake holds until it reverses.
+            if (accelDirection != 0) {
+                brake = 0;
+            }
         } else {
             forwardPower = 0;
         }
@@ -220,8 +223,8 @@ public class AI_CarChaser : MonoBehaviour {
         }
     }
     void ForceBreak(){
-        // AutoMove sets brake to 0 whenever the target is over 2 units away, so in that case this
-        // brake lasts only until the next physics step.
+        // The motor stays off and the brake on until ReverseAccel, half a second later.
+        accelDirection = 0;
         brake = mRigid.mass * 0.1f;
         for (int i = 0; i < back_wheels.Length; i++) {
             back_wheels[i].brakeTorque = brake;

@@ -145,8 +145,10 @@ public class FC_Chaser : MonoBehaviour
             isCanCatchPlayer = false;
             StopEngine ();
             meshSetting.SetMaterialToLocked ();
-            LowDamageParticle.SetActive (false);
-            HiDamageParticle.SetActive (true);
+            if (LowDamageParticle != null && HiDamageParticle != null) {
+                LowDamageParticle.SetActive (false);
+                HiDamageParticle.SetActive (true);
+            }
             // Respawn Car
             WaitRespawn ();
         }
@@ -204,8 +206,8 @@ public class FC_Chaser : MonoBehaviour
         bool isRaycast = true;
         float minDistance = 7;
         float maxDistance = 10;
-        // Retries until a downward ray from height 5 at (x, z) hits a collider not tagged
-        // building; the loop has no other exit.
+        // Retries until a downward ray from height 5 at the spawn point (the target minus the
+        // offset) hits a collider not tagged building; the loop has no other exit.
         while(isRaycast){
             randomX = Random.Range (minDistance, maxDistance);
             randomZ = Random.Range (minDistance, maxDistance);
@@ -221,7 +223,7 @@ public class FC_Chaser : MonoBehaviour
                 randomZ = -randomZ;
             }
 
-            originPost = new Vector3(randomX, 5, randomZ);
+            originPost = new Vector3(targetTransform.position.x - randomX, 5, targetTransform.position.z - randomZ);
 
             RaycastHit hit;
             if (Physics.Raycast(originPost, -Vector3.up, out hit, 20.0f)) {
@@ -291,8 +293,10 @@ public class FC_Chaser : MonoBehaviour
         DebugLog ("StartEngine");
         isCanBack = true;
         isCanTrigger = true;
-        LowDamageParticle.SetActive (false);
-        HiDamageParticle.SetActive (false);
+        if (LowDamageParticle != null && HiDamageParticle != null) {
+            LowDamageParticle.SetActive (false);
+            HiDamageParticle.SetActive (false);
+        }
         meshSetting.SetMaterialToXRayEnemy ();
         mBemper.SetUpBemper (OnHitSomething);
         // ResetCar must restore health and position before StartChasing lets FixedUpdate drive the
@@ -311,6 +315,7 @@ public class FC_Chaser : MonoBehaviour
         {
             mWheels.front_wheels[i].brakeTorque = brake;
             mWheels.front_wheels[i].steerAngle = 0;
+            mWheels.front_wheels[i].motorTorque = 0;
         }
 
         for (int i = 0; i < mWheels.back_wheels.Length; i++)
@@ -348,12 +353,12 @@ public class FC_Chaser : MonoBehaviour
 
     void CheckIfCarSteady(){
         RaycastHit hit;
+        isCanCatchPlayer = false;
         if (Physics.Raycast(transform.position, -Vector3.up, out hit, 2f)) {
-            if (hit.collider.tag != GameParam.TAG_GROUND) { 
-                isCanCatchPlayer = false;
+            if (hit.collider.tag == GameParam.TAG_GROUND) { 
+                isCanCatchPlayer = true;
             }
         }
-        isCanCatchPlayer = true;
     }
 
     void CalculateChase(){

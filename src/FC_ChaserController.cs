@@ -115,10 +115,11 @@ public class FC_ChaserController : MonoBehaviour
 
     public void OnCarDestroyed(){
         isCanCatchPlayer = false;
-        mMotor.StopEngine ();	
+        StopEngine ();
         mMotor.OnExplode ();
 		mMeshCreator.SetMaterialToLocked ();
-        // A destroyed car stays 5 s before it leaves play.
+        // A destroyed car leaves play after 5 s, or sooner once MoveAway finds it beyond 15 units
+        // from the target.
         WaitRespawn ();
     }
 
@@ -190,6 +191,7 @@ public class FC_ChaserController : MonoBehaviour
         // Heads for a point 50 units along +x and +z from the target, and leaves once beyond 15
         // units, closer than the 25-unit limit used while chasing.
         Vector3 targetAway = targetTransform.position + new Vector3 (50, 0, 50);
+        forwardVel = transform.forward.normalized;
         desiredVel = (targetAway - transform.position).normalized;
 
         DecideTurnDirection ();
@@ -307,8 +309,8 @@ public class FC_ChaserController : MonoBehaviour
     }
 
     /// <summary>
-    /// Offset x and z each lie in ±7..±10. Retries until a ray down from height 5 hits a collider
-    /// not tagged building, with no other exit.
+    /// Offset x and z each lie in ±7..±10. Retries until a ray down from height 5 at the spawn point
+    /// (the target minus the offset) hits a collider not tagged building, with no other exit.
     /// </summary>
     public Vector3 GetSpawnCoor(){
         Vector3 temp_coor = Vector3.zero;
@@ -329,7 +331,7 @@ public class FC_ChaserController : MonoBehaviour
                 randomZ = -randomZ;
             }
 
-            originPost = new Vector3(randomX, 5, randomZ);
+            originPost = new Vector3(targetTransform.position.x - randomX, 5, targetTransform.position.z - randomZ);
 
             RaycastHit hit;
             if (Physics.Raycast(originPost, -Vector3.up, out hit, 20.0f)) {

@@ -22,8 +22,11 @@ public class FC_ChaserHealth : MonoBehaviour
 
     public void ResetHealth(){
         CurrentCarHealth = MaxCarHealth;
-        LowDamageParticle.SetActive (false);
-        HiDamageParticle.SetActive (false);
+        if (LowDamageParticle != null && HiDamageParticle != null)
+        {
+            LowDamageParticle.SetActive (false);
+            HiDamageParticle.SetActive (false);
+        }
     }
 
     // Control Health
@@ -42,8 +45,11 @@ public class FC_ChaserHealth : MonoBehaviour
             if(isPlayerHit){
                 FC_AchievementController.Instance.AchievementTrigger (name.ToLower ());
             }
-            LowDamageParticle.SetActive (false);
-            HiDamageParticle.SetActive (true);
+            if (LowDamageParticle != null && HiDamageParticle != null)
+            {
+                LowDamageParticle.SetActive (false);
+                HiDamageParticle.SetActive (true);
+            }
             parent.OnCarDestroyed();
         }
         else

@@ -57,6 +57,7 @@ public class FC_TankMotor : MonoBehaviour
 
     private Tween       steeringTween;
     private Tween       movingTween;
+    private Tween       moveDirTween;
 
     
     private float ExplosionForce = 300.0f;
@@ -81,7 +82,7 @@ public class FC_TankMotor : MonoBehaviour
     private void Update()
     {
         // == Test activate speed up ==   
-        if (Input.GetKeyDown(KeyCode.Alpha1))
+        if (Input.GetKeyDown(KeyCode.Alpha1) && mSetting)
         {
             OnSpeedUp(mSetting.NOS_Multiplier);
         }
@@ -119,6 +120,17 @@ public class FC_TankMotor : MonoBehaviour
     {
         mSetting = setting;
 
+        // Tweens left from before (StopEngine's ease to a halt, a direction change) must not stop
+        // or turn the restarted engine.
+        if (movingTween != null && movingTween.IsActive())
+        {
+            movingTween.Kill();
+        }
+        if (moveDirTween != null && moveDirTween.IsActive())
+        {
+            moveDirTween.Kill();
+        }
+
         FC_Event.OnInput_Left_DownE += _OnInputLeft;
         FC_Event.OnInput_Left_UpE   += _OnInput_Out_Left;
 
@@ -138,6 +150,7 @@ public class FC_TankMotor : MonoBehaviour
         debug_accel                 = mSetting.MinAccelPower;
         debug_max_accel             = mSetting.MaxAccelPower;
         debug_max_speed             = mSetting.moveSpeed;
+        debug_last_post             = transform.position;
 
         isEngineTurnedOn            = true;
 
@@ -482,7 +495,12 @@ public class FC_TankMotor : MonoBehaviour
             }
         }
 
-        movingTween = DOTween.To(() => currentMoveDir, x => currentMoveDir = x, target, setMoveDirTime).SetEase(setMoveDirEase);
+        if (moveDirTween != null && moveDirTween.IsActive())
+        {
+            moveDirTween.Kill();
+        }
+
+        moveDirTween = DOTween.To(() => currentMoveDir, x => currentMoveDir = x, target, setMoveDirTime).SetEase(setMoveDirEase);
     }
     #endregion
 

@@ -352,7 +352,18 @@ public class PlatformJobTests
 		chaser.OnLightningStrikes();
 		Assert.True(health.HiDamageParticle.activeSelf);
 		Assert.False(chaser.isCanCatchPlayer);
+		Assert.False(chaser.isChasing);
 		GameWorld.Wait(5.5f);
+		Assert.False(chaser.gameObject.activeSelf);
+
+		// Beside the north-east block (from x 15) it starts on the road; its chase time over, it turns away and leaves.
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(10f, 0f, 25f);
+		Assert.Same(chaser, pool.GetItem());
+		chaser.SetTarget(target);
+		for (int i = 0; i < 8; i++) { chaser.StartEngine(); Assert.True(chaser.transform.position.x < 15f); }
+		chaser.liveTime = 1f;
+		GameWorld.Wait(5f);
 		Assert.False(chaser.gameObject.activeSelf);
 
 		for (int i = 0; i <= prewarmed; i++) pool.GetItem();
@@ -369,6 +380,8 @@ public class PlatformJobTests
 		var pool = new GameObject("SmartPool").AddComponent<ChaserPool_Smart>();
 		pool.InitChaser((int)CHASER_TYPE.AMBULANCE);
 		FC_ChaserController chaser = pool.GetItem();
+		var health = chaser.GetComponent<FC_ChaserHealth>();
+		health.LowDamageParticle = health.HiDamageParticle = null;  // a prefab with no smoke, as the damage code allows
 		chaser.SetTarget(FC_Controller.Instance.mTankController.transform);
 		chaser.StartEngine();
 		for (int i = 0; i < chaser.MaxHp; i++) chaser.OnLightningStrikes();
@@ -390,6 +403,7 @@ public class PlatformJobTests
 		GameObject car = Scenes.Obj("Chaser", null, false);
 		car.AddComponent<Rigidbody>().useGravity = false;
 		FC_CarSetting setting = car.AddComponent<FC_CarSetting>();
+		setting.carWheelDrive = CAR_WHEEL_DRIVE.FOUR_WHEEL_DRIVE;
 		var wheels = car.AddComponent<FC_WheelSetting>();
 		wheels.front_wheels = new[] { Wheel(car), Wheel(car) };
 		wheels.back_wheels = new[] { Wheel(car), Wheel(car) };
@@ -411,10 +425,15 @@ public class PlatformJobTests
 		GameWorld.Wait(0.1f);
 		Assert.InRange(chaser.targetDistance, 9.8f, 14.2f);
 		Assert.Equal(setting.enginePower, wheels.back_wheels[0].motorTorque);
+		Assert.True(chaser.isCanCatchPlayer);
+		car.transform.position += 6f * Vector3.up;
+		UnityHost.Step();
+		Assert.False(chaser.isCanCatchPlayer);  // off the ground
 		for (int i = 0; i < setting.maxCarHealth; i++) chaser.OnLightningStrikes();
 		Assert.True(chaser.HiDamageParticle.activeSelf);
 		Assert.False(chaser.isChasing);
 		Assert.True(wheels.back_wheels[0].brakeTorque > 0f);
+		Assert.Equal(0f, wheels.front_wheels[0].motorTorque);
 		GameWorld.Wait(2.1f);
 		Assert.False(car.activeSelf);
 
@@ -427,6 +446,16 @@ public class PlatformJobTests
 		FC_Event.OnChaserOutE -= count;
 		Assert.False(car.activeSelf);
 		Assert.Equal(2, outs);
+
+		// Beside the north-east block (from x 15) and with no smoke set, it starts on the road and can be wrecked.
+		chaser.LowDamageParticle = chaser.HiDamageParticle = null;
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(10f, 0f, 25f);
+		chaser.SetTarget(target);
+		car.SetActive(true);
+		for (int i = 0; i < 8; i++) { chaser.StartEngine(); Assert.True(chaser.transform.position.x < 15f); }
+		for (int i = 0; i < setting.maxCarHealth; i++) chaser.OnLightningStrikes();
+		Assert.False(chaser.isChasing);
 	}
 
 	static WheelCollider Wheel(GameObject car) { return Scenes.Obj("Wheel", car.transform).AddComponent<WheelCollider>(); }

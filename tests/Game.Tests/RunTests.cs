@@ -139,6 +139,25 @@ public class RunTests
 	}
 
 	[Fact]
+	public void TheMotorsBoostEndingAsItTurnsToReverseLetsTheTurnFinishAndARestartRightAfterAStopRunsOn()
+	{
+		GameWorld.ToMainMenu();
+		GameWorld.Click("btnStart");
+		FC_TankMotor motor = Car.GetCarMotor();
+		// The start's boost ends at 1 s, inside the half second the turn to reverse takes.
+		GameWorld.Wait(0.8f);
+		motor.SetMoveDir_Backward();
+		GameWorld.Wait(0.6f);
+		Assert.Equal(-0.75f, motor.currentMoveDir);
+
+		motor.StopEngine();
+		motor.StartEngine(Car.GetComponent<FC_Tank_Setting>());
+		GameWorld.Wait(1.5f);
+		Assert.True(motor.isEngineTurnedOn);
+		Assert.True(motor.currentSpeed > 0f);
+	}
+
+	[Fact]
 	public void UnderTheRentalOfferBtnStartIsCoveredWhileTheOffersButtonsWork()
 	{
 		GameWorld.ToMainMenu();
