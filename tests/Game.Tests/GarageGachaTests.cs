@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 (garage), 9 (gacha), 10 (sharing) and 16 (progress), through the example's scenes; and the gacha's
+/// The garage, the gacha, sharing and progress, through the example's scenes; and the gacha's
 /// rarity draw.
 /// </summary>
 public class GarageGachaTests

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2, 3, 4, 5 and 7: the debug settings and cheat panel, a run, collisions, back to the menu and the rental;
+/// The debug settings and cheat panel, a run, collisions, back to the menu and the rental;
 /// and the rules FC_Controller joins: the score and star steps and the rental countdown.
 /// </summary>
 public class RunTests

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 1: disclaimer, splash, the platform init queue, progress loaded, the main scene.
+/// Start-up: disclaimer, splash, the platform init queue, progress loaded, the main scene.
 /// </summary>
 public class StartTests
 {

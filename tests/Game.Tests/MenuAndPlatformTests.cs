@@ -9,11 +9,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6, 11-15, 17-19 and 21 of the guide: free coins, settings, KadoSaku, Play Games, ads, analytics, the back key,
+/// Free coins, settings, KadoSaku, Play Games, ads, analytics, the back key,
 /// the cross-promotion banners and the news window driven as a player would; the components that nothing in the scenes
 /// starts, called as their public methods say.
 /// </summary>
-public class PlatformJobTests
+public class MenuAndPlatformTests
 {
 	const string FirstLogin = "57428d1b7273f0e568f56b99";
 
@@ -43,7 +43,6 @@ public class PlatformJobTests
 		return TTAnalytics.SentEvents.Where(e => e.Key == name).Select(e => e.Value).ToList();
 	}
 
-	// Job 6
 	[Fact]
 	public void FreeCoinsCountDownRemindOnPauseAndAreClaimedWhenReady()
 	{
@@ -72,7 +71,7 @@ public class PlatformJobTests
 		Assert.False(progress.isFreeMoneyReady);
 	}
 
-	// Job 6: with the countdown running and a rewarded video cached (at the return to the menu), the result offers a video.
+	// With the countdown running and a rewarded video cached (at the return to the menu), the result offers a video.
 	[Fact]
 	public void AVideoOnTheResultScreenGivesCoins()
 	{
@@ -92,7 +91,6 @@ public class PlatformJobTests
 		Assert.Equal("freeCoins", Sent("videoAds").Single()["shownAt"]);
 	}
 
-	// Job 11
 	[Fact]
 	public void SettingsShowTheVersionRestorePurchasesMailSupportAndSaveTheToggles()
 	{
@@ -122,7 +120,7 @@ public class PlatformJobTests
 		Assert.Contains("Car_004", saved.UnlockedCar);
 	}
 
-	// Job 12: the platform view from the menu logs the player in and claims the first-login achievement.
+	// The platform view from the menu logs the player in and claims the first-login achievement.
 	[Fact]
 	public void KadoSakuFromTheMenuLogsInClaimsTheFirstLoginAndShowsThePointsAfterARun()
 	{
@@ -143,7 +141,7 @@ public class PlatformJobTests
 		Assert.Equal((int)PlayerProgress.Instance.LastScore, KSServer.Scores.Single().Value);
 	}
 
-	// Job 12: a score tier sent while no player is logged in is refused; the result screen's login shows the points.
+	// A score tier sent while no player is logged in is refused; the result screen's login shows the points.
 	[Fact]
 	public void TheResultScreenLogsInAndShowsThePoints()
 	{
@@ -156,7 +154,7 @@ public class PlatformJobTests
 		Assert.Equal("result_login", Sent("ttPlatform").Single()["source"]);
 	}
 
-	// Job 12: claiming points tells the points, and a second claim that it is already claimed; a second achievement
+	// Claiming points tells the points, and a second claim that it is already claimed; a second achievement
 	// list (as when two fetches are in flight) replaces the first one's names.
 	[Fact]
 	public void ClaimingKadoPointsTellsThePointsThenThatTheyAreClaimed()
@@ -173,7 +171,7 @@ public class PlatformJobTests
 		Assert.Equal(2, done);
 	}
 
-	// Job 13. No button reaches PlatformController.LogOutGPGS; it is called here as its public method says.
+	// No button reaches PlatformController.LogOutGPGS; it is called here as its public method says.
 	[Fact]
 	public void PlayGamesLogsInFromTheAchievementsButtonReportsAchievementsAndLogsOut()
 	{
@@ -193,7 +191,7 @@ public class PlatformJobTests
 		Assert.Contains("txtNotif: Goggle Play Service Disconnected", GameWorld.Screen());
 	}
 
-	// Job 14: nothing after the first two results, an interstitial after the next two, a video after the fifth.
+	// Nothing after the first two results, an interstitial after the next two, a video after the fifth.
 	[Fact]
 	public void ResultsRotateInterstitialsAndAVideoAndTheAdsPanelCachesAndShowsEachFormat()
 	{
@@ -225,7 +223,7 @@ public class PlatformJobTests
 		}
 	}
 
-	// Job 15 (the day streak is in PlatformTests).
+	// Analytics (the day streak is in PlatformTests).
 	[Fact]
 	public void AnalyticsCountEveryEventThePlaysAndTheKadoSakuViews()
 	{
@@ -245,7 +243,6 @@ public class PlatformJobTests
 		Assert.Equal(2, FC_AnalyticController.Instance.analyticSaveData.AnalyticSaveData_TotalPlaySession);
 	}
 
-	// Job 17
 	[Fact]
 	public void EscapeClosesSettingsThenAsksToQuitAndQuitEndsTheApp()
 	{
@@ -269,7 +266,7 @@ public class PlatformJobTests
 		Assert.True(UnityHost.QuitRequested);
 	}
 
-	// Job 17: the first time the menu shows, nothing has given the back key on yet.
+	// The first time the menu shows, nothing has given the back key on yet.
 	[Fact]
 	public void EscapeOnTheFirstMenuAsksToQuit()
 	{
@@ -279,7 +276,6 @@ public class PlatformJobTests
 		Assert.Contains("txtQuit: Quit the game?", GameWorld.Screen());
 	}
 
-	// Job 18
 	[Fact]
 	public void TheBannersTakeTurnsEveryFiveSecondsAndATapOpensItsLink()
 	{
@@ -305,7 +301,6 @@ public class PlatformJobTests
 		Assert.Equal(new List<string> { "https://example.com/promo/" + turns[3].Last() }, UnityHost.OpenedUrls);
 	}
 
-	// Job 19
 	[Fact]
 	public void TheNewsMailShowsAtStartItsLinkOpensTheBackKeyClosesItAndAMissingImageShowsTheFailure()
 	{
@@ -340,7 +335,7 @@ public class PlatformJobTests
 		Assert.True(GameWorld.Logged("Image loader OnImageFail"));
 	}
 
-	// Job 21: the smart chaser pool and its chaser's controller, motor and health.
+	// The smart chaser pool and its chaser's controller, motor and health.
 	[Fact]
 	public void TheSmartPoolPrewarmsGrowsAndItsChaserDrivesTakesHitsAndLeaves()
 	{
@@ -385,7 +380,7 @@ public class PlatformJobTests
 		Assert.Equal(0, pool.GetTotalActiveItem());
 	}
 
-	// Job 21: a destroyed chaser that leaves play early (too far, or stalled) keeps its 5 s respawn timer.
+	// A destroyed chaser that leaves play early (too far, or stalled) keeps its 5 s respawn timer.
 	[Fact]
 	public void AChaserReusedAfterItLeftIsNotTakenOutByItsOldRespawnTimer()
 	{
@@ -408,7 +403,7 @@ public class PlatformJobTests
 		Assert.True(chaser.gameObject.activeSelf);
 	}
 
-	// Job 21: the self-contained chaser on wheel colliders.
+	// The self-contained chaser on wheel colliders.
 	[Fact]
 	public void TheSelfContainedChaserDrivesItsWheelsAndLeavesWhenDestroyedOrStalled()
 	{
@@ -473,7 +468,7 @@ public class PlatformJobTests
 
 	static WheelCollider Wheel(GameObject car) { return Scenes.Obj("Wheel", car.transform).AddComponent<WheelCollider>(); }
 
-	// Job 21: Zeus strikes lightning while hovering near the player, the flying chaser follows; both stop with the run.
+	// Zeus strikes lightning while hovering near the player, the flying chaser follows; both stop with the run.
 	[Fact]
 	public void ZeusStrikesAndTheFlyingChaserFollowsUntilTheRunEnds()
 	{
@@ -501,7 +496,7 @@ public class PlatformJobTests
 		Assert.Null(fly.target);
 	}
 
-	// Job 21: the wheel-collider race motor.
+	// The wheel-collider race motor.
 	[Fact]
 	public void TheRaceMotorSteersTakesLightningAndEndsAStalledRunAsWasted()
 	{
@@ -544,7 +539,7 @@ public class PlatformJobTests
 		Assert.Equal(0f, motor.back_wheels[0].motorTorque);
 	}
 
-	// Job 21: the gacha scratch animation.
+	// The gacha scratch animation.
 	[Fact]
 	public void TheScratchAnimationBringsTheVoucherInScratchesAndCallsBack()
 	{
@@ -586,7 +581,7 @@ public class PlatformJobTests
 		Assert.True(prize.activeSelf);
 	}
 
-	// Job 21: the UI faders and scalers.
+	// The UI faders and scalers.
 	[Fact]
 	public void EachFaderAndScalerShowsThenHidesItsObject()
 	{
