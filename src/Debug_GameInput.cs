@@ -20,7 +20,7 @@ public class Debug_GameInput : MonoBehaviour {
     }
 
     void Awake() {
-        ChangeCurrentView("01_MainGame");
+        ChangeCurrentView(Views.VIEW_MAIN_GAME);
     }
 
     void OnEnable()
@@ -111,7 +111,7 @@ public class Debug_GameInput : MonoBehaviour {
             case Views.VIEW_SHARE:
                 ShareController.Instance.Hide();break;
             default:
-                FC_SceneManager.Instance.GoToScene("01_MainGame");break;
+                FC_SceneManager.Instance.GoToScene(Views.VIEW_MAIN_GAME);break;
         }
     }
 }

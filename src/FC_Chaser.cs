@@ -534,7 +534,7 @@ public class FC_Chaser : MonoBehaviour
         if(mRigid.velocity.magnitude <= 2.2f){
             deathTimer += Time.deltaTime;
 
-            if(deathTimer > 1f && mBemper.getTotal () > 0 ){
+            if(deathTimer > GameParam.MIN_BACKWARD_TIME && mBemper.getTotal () > 0 ){
                 _OnBack ();
             }
 

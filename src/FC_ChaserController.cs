@@ -258,7 +258,7 @@ public class FC_ChaserController : MonoBehaviour
         if(mMotor.debug_velocity <= mMotor.MinSpeedForBack){
             deathTimer += Time.deltaTime;
 
-            if(deathTimer > 1f && mBemper.getTotal () > 0 ){
+            if(deathTimer > GameParam.MIN_BACKWARD_TIME && mBemper.getTotal () > 0 ){
                 _OnBack ();
             }
 

@@ -91,7 +91,7 @@ public class FC_RentCar : MonoBehaviour {
 
 	void ShowWindow(){
 
-		FC_Event.OnUpdateCurrentView("04_Rent");
+		FC_Event.OnUpdateCurrentView(Views.VIEW_RENT);
 		SpawnRentCar();
 		acceptOffer = false;
 
@@ -141,7 +141,7 @@ public class FC_RentCar : MonoBehaviour {
 			FC_AnalyticController.Instance.OnAnalytic_T12(PlayerProgress.Instance.GetCarIDNumber(rentCarID),false);
 		}
 		FC_Event.OnDisableBlocker();
-		FC_Event.OnUpdateCurrentView("01_MainGame");
+		FC_Event.OnUpdateCurrentView(Views.VIEW_MAIN_GAME);
 		// The rent timer restarts on both decline and acceptance.
 		PlayerProgress.Instance.ResetRentCarTime ();
 

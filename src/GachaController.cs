@@ -105,7 +105,7 @@ public class GachaController : MonoBehaviour
 		if (!isCanPressVoucher) return;
 		FC_AudioController.Instance.OnButtonPress();
 		isCanPressVoucher = false;
-		FC_SceneManager.Instance.GoToScene("01_MainGame", null);
+		FC_SceneManager.Instance.GoToScene(Views.VIEW_MAIN_GAME, null);
 
 	}
 
@@ -169,8 +169,8 @@ public class GachaController : MonoBehaviour
 
 	void UpdateVoucher()
 	{
-		// 100 is the same coin threshold that OnVoucherPressed checks.
-		if (PlayerProgress.Instance.GetCurrentMoney >= 100)
+		// GachaPrice is the same coin threshold that OnVoucherPressed checks.
+		if (PlayerProgress.Instance.GetCurrentMoney >= GameParam.GachaPrice)
 			return;
 
 		for (int i = 0; i < VoucherList.Length; i++)
@@ -189,7 +189,7 @@ public class GachaController : MonoBehaviour
 		PlatformController.TriggerGPGS("YOUR_GACHA_ACHIEVEMENT_ID");
 
 		//check
-		if (PlayerProgress.Instance.GetCurrentMoney < 100)
+		if (PlayerProgress.Instance.GetCurrentMoney < GameParam.GachaPrice)
 		{
 			FC_Event.OnPopNotif("Not Enough Coin");
 			return;

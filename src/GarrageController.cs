@@ -63,7 +63,7 @@ public class GarrageController : MonoBehaviour
 	void _OnBackToMain ()
 	{
 		FC_AudioController.Instance.OnButtonPress ();
-		FC_SceneManager.Instance.GoToScene ("01_MainGame");
+		FC_SceneManager.Instance.GoToScene (Views.VIEW_MAIN_GAME);
 	}
 
 	void OnDeubLockUnlockAll ()
@@ -170,7 +170,7 @@ public class GarrageController : MonoBehaviour
 	{
 		PlayerProgress.Instance.SetCurrentCar (currentCarID);
 		FC_Event.OnSpawnPlayerCar ();
-		FC_SceneManager.Instance.GoToScene ("01_MainGame");
+		FC_SceneManager.Instance.GoToScene (Views.VIEW_MAIN_GAME);
 	}
 
 	void _OnGetThisCar ()

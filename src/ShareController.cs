@@ -34,7 +34,7 @@ public class ShareController : MonoBehaviour {
 	public void Show (SHARE_FROM share_from) {
 		currentShareState = share_from;
 		FC_AudioController.Instance.OnButtonPress();
-		FC_Event.OnUpdateCurrentView("06_Share");
+		FC_Event.OnUpdateCurrentView(Views.VIEW_SHARE);
 		window.transform.localScale = Vector3.zero;
 		tempTex = ScreenShotSystem.instance.lastScreenShot;
 		// The sprite covers the whole screenshot, with its pivot at the centre and 100 pixels per
@@ -52,7 +52,7 @@ public class ShareController : MonoBehaviour {
 		// The back key stays disabled until the tween completes and the view is switched back.
 		window.transform.DOScale(0, 0.0f).SetEase(Ease.Linear).OnComplete(()=> {
 
-			FC_Event.OnUpdateCurrentView("03_Gacha");
+			FC_Event.OnUpdateCurrentView(Views.VIEW_GACHA);
 			FC_Event.OnToogleBackKey(true);
 			window.SetActive(false);
 		});

@@ -126,7 +126,7 @@ public class UI_Animator_GameOver : MonoBehaviour {
 		UpdateKadoSakuUI();
 		FC_AudioController.Instance.OnGameOver(death_type);
 		isGameOverShowed = true;
-		FC_Event.OnUpdateCurrentView("Result");
+		FC_Event.OnUpdateCurrentView(Views.VIEW_RESULT);
 		// Hidden instantly so a share panel left open on a previous result never appears at the
 		// start.
 		buttons_share.InstantHide ();

@@ -57,7 +57,7 @@ public class UI_Animator_Settings : MonoBehaviour
         // The back key is disabled and re-enabled within this same call, around the view change
         // and ShowThis.
         FC_Event.OnToogleBackKey(false);
-        FC_Event.OnUpdateCurrentView("Setting");
+        FC_Event.OnUpdateCurrentView(Views.VIEW_SETTING);
 
         scaler_setting.ShowThis();
 
@@ -72,7 +72,7 @@ public class UI_Animator_Settings : MonoBehaviour
         isWindowShow = false;
 
         FC_Event.OnToogleBackKey(false);
-        FC_Event.OnUpdateCurrentView("01_MainGame");
+        FC_Event.OnUpdateCurrentView(Views.VIEW_MAIN_GAME);
         scaler_setting.HideThis();
 
         FC_Event.OnToogleBackKey(true);
