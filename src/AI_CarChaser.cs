@@ -84,11 +84,11 @@ public class AI_CarChaser : MonoBehaviour {
         // on 49 of 100 values.
         float x_pos = UnityEngine.Random.Range(min, max);
         float z_pos = UnityEngine.Random.Range(min, max);
-        float random_x = (float)UnityEngine.Random.Range(0, 100);
+        float random_x = UnityEngine.Random.Range(0, 100);
         if (random_x > 50) {
             x_pos = -x_pos;
         }
-        float random_z = (float)UnityEngine.Random.Range(0, 100);
+        float random_z = UnityEngine.Random.Range(0, 100);
         if (random_z > 50) {
             z_pos = -z_pos;
         }
@@ -169,8 +169,7 @@ public class AI_CarChaser : MonoBehaviour {
     }
 
     float GetAngleFromVector2Pos (Vector2 from, Vector2 to) {
-        float angle = Mathf.Atan2((to.y - from.y), (to.x - from.x));
-        return angle;
+        return Mathf.Atan2((to.y - from.y), (to.x - from.x));
     }
 
     /// <summary>

@@ -80,7 +80,7 @@ public class ChaserPool : MonoBehaviour {
 
     private AI_CarChaser SpawnNewItem () {
         // New clones stay active at (100,1,100) until StartEngine moves them next to the target.
-        AI_CarChaser clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity) as AI_CarChaser;
+        AI_CarChaser clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity);
         clone.transform.SetParent(transform);
         PoolList.Add(clone);
         return clone;

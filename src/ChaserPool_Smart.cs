@@ -73,7 +73,7 @@ public class ChaserPool_Smart : MonoBehaviour {
         int arrayLength = GameParam.MaxChaserPerStar[(int)mType];
         
         for (int i = 0; i < arrayLength; i++) {
-            FC_ChaserController clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity) as FC_ChaserController;
+            FC_ChaserController clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity);
             // Prewarmed clones are made inactive so GetItem treats them as free.
             clone.gameObject.SetActive(false);
             clone.transform.SetParent(transform);
@@ -100,7 +100,7 @@ public class ChaserPool_Smart : MonoBehaviour {
     private FC_ChaserController SpawnNewItem () {
         // On-demand clones stay active at world (100,1,100) and keep the default clone name,
         // unlike prewarmed ones.
-        FC_ChaserController clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity) as FC_ChaserController;
+        FC_ChaserController clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity);
         clone.transform.SetParent(transform);
         PoolList.Add(clone);
         return clone;

@@ -437,8 +437,7 @@ public class FC_Chaser : MonoBehaviour
 
     float GetAngleFromVector2Pos(Vector2 from, Vector2 to)
     {
-        float ang = Mathf.Atan2 (to.y - from.y, to.x - from.x);
-        return ang;
+        return Mathf.Atan2 (to.y - from.y, to.x - from.x);
     }
 
     /// <summary>

@@ -241,8 +241,7 @@ public class FC_ChaserController : MonoBehaviour
 
     float GetAngleFromVector2Pos(Vector2 from, Vector2 to)
     {
-        float ang = Mathf.Atan2 (to.y - from.y, to.x - from.x);
-        return ang;
+        return Mathf.Atan2 (to.y - from.y, to.x - from.x);
     }
 
     float GetAngleFromVector2Dir(Vector2 from, Vector2 to){

@@ -82,7 +82,7 @@ public class FC_PlayerCarMeshCreator : MonoBehaviour
         currentCarID = car_id;
 
         var _loadMesh = Resources.Load("_MyCarMesh/" + currentCarID) as GameObject;
-        var _spawn = Instantiate(_loadMesh, this.transform.position, Quaternion.identity) as GameObject;
+        var _spawn = Instantiate(_loadMesh, this.transform.position, Quaternion.identity);
         _spawn.transform.SetParent(this.meshParent);
         _spawn.transform.localPosition = Vector3.zero;
         _spawn.transform.localRotation = Quaternion.identity;
@@ -108,7 +108,7 @@ public class FC_PlayerCarMeshCreator : MonoBehaviour
         //load current mesh
         this.currentCarID = car_id;
         var _loadMesh = Resources.Load("_MyCarMesh/" + currentCarID) as GameObject;
-        var _spawn = Instantiate(_loadMesh, this.transform.position, Quaternion.identity) as GameObject;
+        var _spawn = Instantiate(_loadMesh, this.transform.position, Quaternion.identity);
         _spawn.transform.SetParent(this.meshParent);
         _spawn.transform.localPosition = Vector3.zero;
         _spawn.transform.localRotation = Quaternion.identity;

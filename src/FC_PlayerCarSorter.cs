@@ -48,7 +48,7 @@ public class FC_PlayerCarSorter : MonoBehaviour {
 	public void SpawnAllCar(){
 
 		for(int i = 0 ; i < CarDataList.Count ; i++){
-			FC_PlayerCarMeshCreator clone = Instantiate(carPrefab, this.transform.position,Quaternion.identity) as FC_PlayerCarMeshCreator;
+			FC_PlayerCarMeshCreator clone = Instantiate(carPrefab, this.transform.position,Quaternion.identity);
 			clone.transform.SetParent(this.transform);
 			clone.transform.localPosition = Vector3.zero;
 			clone.transform.localRotation = Quaternion.identity;
@@ -66,7 +66,7 @@ public class FC_PlayerCarSorter : MonoBehaviour {
 	/// </summary>
 	public void SpawnAvailableCar(){
 		for(int i = 0 ; i < PlayerProgress.Instance.AvailableCars.Count ; i++){
-			FC_PlayerCarMeshCreator clone = Instantiate(carPrefab, this.transform.position, Quaternion.identity) as FC_PlayerCarMeshCreator;
+			FC_PlayerCarMeshCreator clone = Instantiate(carPrefab, this.transform.position, Quaternion.identity);
 			clone.transform.SetParent(this.transform);
 			clone.transform.localPosition = Vector3.zero;
 			clone.transform.localRotation = Quaternion.identity;

@@ -196,7 +196,7 @@ public class FC_RentCar : MonoBehaviour {
 			Destroy(spawnPoint.GetChild(0).gameObject);
 		}
 
-		FC_PlayerCarMeshCreator clone_YourCar = Instantiate(carPrefab, spawnPoint.position,Quaternion.identity) as FC_PlayerCarMeshCreator;
+		FC_PlayerCarMeshCreator clone_YourCar = Instantiate(carPrefab, spawnPoint.position,Quaternion.identity);
 		clone_YourCar.transform.SetParent(spawnPoint);
 		clone_YourCar.transform.localPosition = Vector3.zero;
 		clone_YourCar.transform.localRotation = Quaternion.identity;

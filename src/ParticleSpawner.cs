@@ -18,7 +18,7 @@ public class ParticleSpawner : MonoBehaviour
 	public void SpawnParticle(Transform target, PARTICLE_TYPE type, Vector3 offset)
 	{
 		GameObject particle = Resources.Load("_Particles/" + type) as GameObject;
-		GameObject clone = Instantiate(particle, target.position + offset, Quaternion.identity) as GameObject;
+		GameObject clone = Instantiate(particle, target.position + offset, Quaternion.identity);
 		Destroy(clone, lifeTime);
 	}
 }

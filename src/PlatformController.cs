@@ -338,7 +338,7 @@ public class PlatformController : MonoBehaviour {
 	void SumbitToLeaderboard(DEATH_TYPE type){
 		DebugPlatform("Leaderboard: Send To Leaderboard");
 		if(PlayerProgress.Instance.isTTCoreInit){
-			KS.Leaderboard.SubmitScore(leaderboardID, (int)PlayerProgress.Instance.LastScore, delegate (IActionResult result) {
+			KS.Leaderboard.SubmitScore(leaderboardID, PlayerProgress.Instance.LastScore, delegate (IActionResult result) {
 				DebugPlatform("Leaderboard: Result= "+ result.IsSuccess);
 			});
 		}
@@ -591,12 +591,10 @@ public class PlatformController : MonoBehaviour {
 	/// </summary>
 	/// <param name="id">Identifier.</param>
 	public static void TriggerGPGS (string id) {
-		var achievementID = id;
-
 		// Reporting 100 percent unlocks the achievement in a single call.
 		var percent = 100.00;
 
-		Social.ReportProgress(achievementID, percent, (bool success) => {
+		Social.ReportProgress(id, percent, (bool success) => {
 		});
 	}
 	/// <summary>

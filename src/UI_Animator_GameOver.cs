@@ -178,7 +178,7 @@ public class UI_Animator_GameOver : MonoBehaviour {
 			FC_Event.OnShowAds();
 		});
 		// The score is sent right away as an int, not on the timeline.
-		PlatformController.instance.TriggerScorePoin((int)PlayerProgress.Instance.LastScore);
+		PlatformController.instance.TriggerScorePoin(PlayerProgress.Instance.LastScore);
     }
 
 	public void HideWindow()
