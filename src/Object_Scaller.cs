@@ -3,7 +3,7 @@ using DG.Tweening;
 
 public class Object_Scaller: MonoBehaviour
 {
-	Tween scroll_tween;
+	Tween scale_tween;
 	public bool isWindowShowed = false;
 	public Transform objectToScale;
 	public float hideScale = 0f;
@@ -16,13 +16,13 @@ public class Object_Scaller: MonoBehaviour
 		if (isWindowShowed)
 			return;
 
-		if (scroll_tween != null && scroll_tween.IsActive ())
+		if (scale_tween != null && scale_tween.IsActive ())
 		{
-			scroll_tween.Kill (false);
+			scale_tween.Kill (false);
 		}
 		objectToScale.gameObject.SetActive (true);
 
-		scroll_tween = objectToScale.DOScale (showScale, animTime).SetEase (animEase).SetUpdate (UpdateType.Fixed, true);
+		scale_tween = objectToScale.DOScale (showScale, animTime).SetEase (animEase).SetUpdate (UpdateType.Fixed, true);
 		isWindowShowed = true;
 	}
 
@@ -31,13 +31,13 @@ public class Object_Scaller: MonoBehaviour
 		if (!isWindowShowed)
 			return;
 
-        if (scroll_tween != null && scroll_tween.IsActive())
+        if (scale_tween != null && scale_tween.IsActive())
         {
-            scroll_tween.Kill(false);
+            scale_tween.Kill(false);
         }
 		// Cleared now, so a ShowThis during the scaling stops it and shows the object again.
 		isWindowShowed = false;
-		scroll_tween = objectToScale.DOScale (hideScale, animTime).SetEase (animEase).SetUpdate (UpdateType.Fixed, true).OnComplete (onHideComplete);
+		scale_tween = objectToScale.DOScale (hideScale, animTime).SetEase (animEase).SetUpdate (UpdateType.Fixed, true).OnComplete (onHideComplete);
 
     }
 

@@ -69,20 +69,20 @@ public class PlatformController : MonoBehaviour {
 	public static List<NewsItem> newsMail {
 		get {
 
-			List<NewsItem> newsItem = new List<NewsItem> ();
+			List<NewsItem> newsItems = new List<NewsItem> ();
 			if (mailResult == null) {
-				return newsItem;
+				return newsItems;
 			}
 
 			for (int i = 0; i < mailResult.Mails.Count; i++) {
 			
 				if (mailResult.Mails [i].Title.ToLower () == "news") {
 					NewsItem item = JsonConvert.DeserializeObject<NewsItem> (mailResult.Mails [i].CustomData);
-					newsItem.Add (item);
+					newsItems.Add (item);
 				}
 			}
 
-			return newsItem;
+			return newsItems;
 		}
 
 	}
@@ -149,7 +149,7 @@ public class PlatformController : MonoBehaviour {
 		return res;
 	}
 
-	private string achievementID = string.Empty;
+	private string pendingAchievementName = string.Empty;
 	private Action achievementCallback;
 
 	bool wait = false;
@@ -361,7 +361,7 @@ public class PlatformController : MonoBehaviour {
 	/// <param name="callBack">Call back.</param>
 	public void TriggerKadoPoin (string achievementName, Action callBack = null) {
 		FC_Event.OnShowNotif (string.Empty);
-		achievementID = achievementName;
+		pendingAchievementName = achievementName;
 		achievementCallback = callBack;
 
 		if (achievementList.Count > 0) {
@@ -400,12 +400,12 @@ public class PlatformController : MonoBehaviour {
 	}
 		
 	private void ClaimKadoPoin() {
-		// The indexer throws when achievementID is not a Name in the list.
-		IAchievementModel ID = achievementList [achievementID];
+		// The indexer throws when pendingAchievementName is not a Name in the list.
+		IAchievementModel achievement = achievementList [pendingAchievementName];
 
-		KS.Achievement.TriggerAchievement (ID.Id, (IAchievementTransactionResult result) => {
+		KS.Achievement.TriggerAchievement (achievement.Id, (IAchievementTransactionResult result) => {
 			if(result.Error == null){
-				FC_Event.OnUpdateNotif("Success\nYou Get "+ ID.AchievementActionList[0].ReceivedPoint.Point.ToString()+ " Kado Poin");
+				FC_Event.OnUpdateNotif("Success\nYou Get "+ achievement.AchievementActionList[0].ReceivedPoint.Point.ToString()+ " Kado Poin");
 				FC_AnalyticController.Instance.OnAnalytic_T06("achievement_claim");
 				if(achievementCallback != null){
 					achievementCallback();

@@ -253,33 +253,33 @@ public class PlayerProgress : MonoBehaviour {
 	/// </summary>
 	public string GetCarName(string carID)
 	{
-		string tempID = string.Empty;
+		string carName = string.Empty;
 
 		for (int i = 0; i < AvailableCars.Count; i++) {
 			if (AvailableCars [i].Car_ID == carID) {
-				tempID = AvailableCars [i].Car_Name;
+				carName = AvailableCars [i].Car_Name;
 				break;
 			}
 		}
 
-		tempID = tempID.Replace ('_', ' ');
-		return tempID;
+		carName = carName.Replace ('_', ' ');
+		return carName;
 
 	}
 
 	public string GetCurrentCarName()
 	{
-		string tempID = string.Empty;
+		string carName = string.Empty;
 
 		for (int i = 0; i < AvailableCars.Count; i++) {
 			if (AvailableCars [i].Car_ID == progressData.CurrentCarID) {
-				tempID = AvailableCars [i].Car_Name;
+				carName = AvailableCars [i].Car_Name;
 				break;
 			}
 		}
 			
-		tempID = tempID.Replace ('_', ' ');
-		return tempID;
+		carName = carName.Replace ('_', ' ');
+		return carName;
 	}
 
 	#endregion

@@ -146,27 +146,27 @@ public class ShareController : MonoBehaviour {
 	}
 
 	private string GetShareText (string shareTo) {
-		string dari;
+		string shareText;
 		
 		if(currentShareState == SHARE_FROM.GACHA) {
-			dari = GameParam.RandomShareSentences + " ";
+			shareText = GameParam.RandomShareSentences + " ";
 		}else {
-			dari = GameParam.RandomShareSentences + " ";
+			shareText = GameParam.RandomShareSentences + " ";
 		}
 
-		dari += GetShareLink (shareTo);
+		shareText += GetShareLink (shareTo);
 
-		return dari;
+		return shareText;
 	}
 
     /// <summary>
     /// Any key other than the three constants returns an empty link.
     /// </summary>
-    private string GetShareLink(string shareFrom)
+    private string GetShareLink(string shareTo)
     {
 		string res = string.Empty;
 
-		switch(shareFrom)
+		switch(shareTo)
 		{
 		case shareToFB:
 			if(currentShareState == SHARE_FROM.GACHA){

@@ -9,11 +9,11 @@ public class UI_Animator_GameOver : MonoBehaviour {
     /// <summary>
     /// These fragments are concatenated below; for example, 180 needed gives "180 more to go".
     /// </summary>
-    private const string gacha1 = " more to go";
-    private const string gacha2 = "get new car";
-    private const string ads11 = "get free coins";
-    private const string ads12 = "free money";
-    private const string ads2 = "you got ";
+    private const string gachaMoreToGo = " more to go";
+    private const string gachaNewCar = "get new car";
+    private const string adsFreeCoins = "get free coins";
+    private const string adsFreeMoney = "free money";
+    private const string adsYouGot = "you got ";
 
 	public bool isGameOverShowed;
 
@@ -273,12 +273,12 @@ public class UI_Animator_GameOver : MonoBehaviour {
             // go".
             int needed = GameParam.GachaPrice - PlayerProgress.Instance.GetCurrentMoney;
             gachaText.alignment = TextAnchor.MiddleCenter;
-            gachaText.text = needed.ToString() + gacha1;
+            gachaText.text = needed.ToString() + gachaMoreToGo;
         }
         else
         {
             gachaText.alignment = TextAnchor.MiddleLeft;
-            gachaText.text = gacha2;
+            gachaText.text = gachaNewCar;
         }
     }
 
@@ -295,11 +295,11 @@ public class UI_Animator_GameOver : MonoBehaviour {
             adsText.alignment = TextAnchor.MiddleLeft;
 			if (isReady)
 			{
-				adsText.text = ads12;
+				adsText.text = adsFreeMoney;
 			}
 			else
 			{
-				adsText.text = ads11;
+				adsText.text = adsFreeCoins;
 			}
 			btnGoToAds.SetActive(!isReady);
             btnFreeMoney.SetActive(isReady);
@@ -320,7 +320,7 @@ public class UI_Animator_GameOver : MonoBehaviour {
         DisableLineAdsBtn();
         PlayerProgress.Instance.AddMoney(ammount);
         adsText.alignment = TextAnchor.MiddleCenter;
-        adsText.text = ads2 + ammount.ToString() + " coins";
+        adsText.text = adsYouGot + ammount.ToString() + " coins";
         SetupGachaMenu();
     }
 

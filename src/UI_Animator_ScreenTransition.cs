@@ -8,7 +8,7 @@ public class UI_Animator_ScreenTransition : MonoBehaviour
     public Text txtInfo;
     public Image[] colorList;
 
-    float fadeOutTime = 0.6f;
+    float transitionTime = 0.6f;
     Ease mEase = Ease.InOutCirc;
     Sequence showingWindow, hidingWindow;
 
@@ -41,9 +41,9 @@ public class UI_Animator_ScreenTransition : MonoBehaviour
         // at 0.4 s, before the panels settle.
         for (int i = 0; i < colorList.Length; i++)
         {
-            showingWindow.Insert(0.0f, colorList[i].rectTransform.DOAnchorPosY(0, fadeOutTime)
+            showingWindow.Insert(0.0f, colorList[i].rectTransform.DOAnchorPosY(0, transitionTime)
                 .SetEase(mEase));
-            showingWindow.Insert(0.0f, colorList[i].DOFade(1, fadeOutTime).SetEase(mEase));
+            showingWindow.Insert(0.0f, colorList[i].DOFade(1, transitionTime).SetEase(mEase));
         }
 
         showingWindow.InsertCallback(0.4f, () =>
@@ -67,12 +67,12 @@ public class UI_Animator_ScreenTransition : MonoBehaviour
         {
             if (i % 2 == 0)
             {
-                hidingWindow.Insert(0.2f, colorList[i].rectTransform.DOAnchorPosY(1300, fadeOutTime)
+                hidingWindow.Insert(0.2f, colorList[i].rectTransform.DOAnchorPosY(1300, transitionTime)
                     .SetEase(mEase));
             }
             else
             {
-                hidingWindow.Insert(0.2f, colorList[i].rectTransform.DOAnchorPosY(-1300, fadeOutTime)
+                hidingWindow.Insert(0.2f, colorList[i].rectTransform.DOAnchorPosY(-1300, transitionTime)
                     .SetEase(mEase));
             }
         }

@@ -93,8 +93,8 @@ public class UI_Animator_Settings : MonoBehaviour
     }
 
     // split the problem of space and newlines for the mail client
-    string MyEscapeURL (string url)
+    string MyEscapeURL (string text)
         {
-        return WWW.EscapeURL (url).Replace ("+", "%20");
+        return WWW.EscapeURL (text).Replace ("+", "%20");
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_ScallerRect : MonoBehaviour
 {
-	private Tween scroll_tween;
+	private Tween scale_tween;
 	public float animTime = 0.2f;
 	public Ease animEase = Ease.OutBack;
 	public bool isWindowShowed;
@@ -19,12 +19,12 @@ public class UI_ScallerRect : MonoBehaviour
 	{
 		if (isWindowShowed) return;
 
-		if (scroll_tween != null && scroll_tween.IsActive())
+		if (scale_tween != null && scale_tween.IsActive())
 		{
-			scroll_tween.Kill();
+			scale_tween.Kill();
 		}
 		rect_to_scroll.gameObject.SetActive(true);
-		scroll_tween = rect_to_scroll.DOScale(showScale, animTime)
+		scale_tween = rect_to_scroll.DOScale(showScale, animTime)
 			.SetEase(animEase)
 				.SetUpdate (UpdateType.Fixed, true);
 		isWindowShowed = true;
@@ -33,11 +33,11 @@ public class UI_ScallerRect : MonoBehaviour
 	{
 		// isWindowShowed stays true until the hide tween completes.
 		if (!isWindowShowed) return;
-		if (scroll_tween != null && scroll_tween.IsActive())
+		if (scale_tween != null && scale_tween.IsActive())
 		{
-			scroll_tween.Kill();
+			scale_tween.Kill();
 		}
-		scroll_tween = rect_to_scroll.DOScale(hideScale, animTime)
+		scale_tween = rect_to_scroll.DOScale(hideScale, animTime)
 			.SetEase(animEase)
 				.SetUpdate (UpdateType.Fixed, true)			
 					.OnComplete(onHideComplete);

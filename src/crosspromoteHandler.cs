@@ -42,8 +42,8 @@ public class crosspromoteHandler : MonoBehaviour {
         }
     }
 
-    public void ClickedBanner(string str){
-        Application.OpenURL(str);
+    public void ClickedBanner(string url){
+        Application.OpenURL(url);
     }
 
     IEnumerator BannerTransition () {
