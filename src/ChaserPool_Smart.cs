@@ -70,9 +70,9 @@ public class ChaserPool_Smart : MonoBehaviour {
         
         // The prewarm count is indexed by the type value. Type 2 prewarms MaxChaserPerStar[2]
         // cars, so every type value must be a valid index.
-        int arrayLength = GameParam.MaxChaserPerStar[(int)mType];
+        int prewarmCount = GameParam.MaxChaserPerStar[(int)mType];
         
-        for (int i = 0; i < arrayLength; i++) {
+        for (int i = 0; i < prewarmCount; i++) {
             FC_ChaserController clone = Instantiate(PoolPrefab, new Vector3(100, 1, 100), Quaternion.identity);
             // Prewarmed clones are made inactive so GetItem treats them as free.
             clone.gameObject.SetActive(false);

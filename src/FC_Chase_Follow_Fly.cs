@@ -50,13 +50,13 @@ public class FC_Chase_Follow_Fly : MonoBehaviour {
         look.y = transform.position.y;
         transform.LookAt(look);
         if ( debug_distanceFromTarget > desiredDistance ) {
-            Vector3 a = Vector3.MoveTowards( transform.position,
+            Vector3 nextPosition = Vector3.MoveTowards( transform.position,
                 target.position,
                 moveSpeed * Time.deltaTime );
             // Height is forced back to 3. The distance check is 3D, so height difference counts
             // toward desiredDistance.
-            a.y = 3;
-            transform.position = a;
+            nextPosition.y = 3;
+            transform.position = nextPosition;
         }
 	}
 

@@ -120,12 +120,12 @@ public class FC_Chase_Zeus : MonoBehaviour
         transform.LookAt(look);
         if (debug_distanceFromTarget > desiredDistance)
         {
-            Vector3 a = Vector3.MoveTowards(transform.position,
+            Vector3 nextPosition = Vector3.MoveTowards(transform.position,
                 zeusTargetStrike.position,
                 moveSpeed * Time.deltaTime);
             // Height is forced to zeusHeight whatever the target's height.
-            a.y = zeusHeight;
-            transform.position = a;
+            nextPosition.y = zeusHeight;
+            transform.position = nextPosition;
         }
 
     }

@@ -203,12 +203,12 @@ public class FC_Chaser : MonoBehaviour
 
     public Vector3 GetSpawnCoor(){
         Vector3 temp_coor = Vector3.zero;
-        bool isRaycast = true;
+        bool isSearching = true;
         float minDistance = 7;
         float maxDistance = 10;
         // Retries until a downward ray from height 5 at the spawn point (the target minus the
         // offset) hits a collider not tagged building; the loop has no other exit.
-        while(isRaycast){
+        while(isSearching){
             randomX = Random.Range (minDistance, maxDistance);
             randomZ = Random.Range (minDistance, maxDistance);
 
@@ -228,7 +228,7 @@ public class FC_Chaser : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(originPost, -Vector3.up, out hit, 20.0f)) {
                 if (hit.collider.tag != GameParam.TAG_BUILDING) { 
-                    isRaycast = false;
+                    isSearching = false;
                     temp_coor = new Vector3 (randomX, 0.01f, randomZ);
                 }
                 

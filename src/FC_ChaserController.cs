@@ -313,10 +313,10 @@ public class FC_ChaserController : MonoBehaviour
     /// </summary>
     public Vector3 GetSpawnCoor(){
         Vector3 temp_coor = Vector3.zero;
-        bool isRaycast = true;
+        bool isSearching = true;
         float minDistance = 7;
         float maxDistance = 10;
-        while(isRaycast){
+        while(isSearching){
             randomX = Random.Range (minDistance, maxDistance);
             randomZ = Random.Range (minDistance, maxDistance);
 
@@ -335,7 +335,7 @@ public class FC_ChaserController : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(originPost, -Vector3.up, out hit, 20.0f)) {
                 if (hit.collider.tag != GameParam.TAG_BUILDING) { 
-                    isRaycast = false;
+                    isSearching = false;
                     temp_coor = new Vector3 (randomX, 0.01f, randomZ);
                 }
                 

@@ -96,8 +96,8 @@ public class FC_ChaserMotor : MonoBehaviour
 	#region Moving
 	private void Move()
 	{
-		Vector3 moveForce = transform.forward * currentSpeed * currentMoveDir * Time.deltaTime;
-		mRigid.MovePosition(mRigid.position + moveForce);
+		Vector3 moveStep = transform.forward * currentSpeed * currentMoveDir * Time.deltaTime;
+		mRigid.MovePosition(mRigid.position + moveStep);
 
 		Quaternion turnAmt = Quaternion.Euler(0f, currentSteer * turnSpeed * Time.deltaTime, 0f);
 		mRigid.MoveRotation(mRigid.rotation * turnAmt);

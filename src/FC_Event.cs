@@ -266,18 +266,18 @@ public class FC_Event : MonoBehaviour
             OnGamePauseE( target_timescale );
     }
 
-    public static void OnBustedTime( float car_speed )
+    public static void OnBustedTime( float stall_time )
     {
-        // Busted and Wasted each carry the car speed. OnResetBustedTime has a separate event with
-        // no argument.
+        // Busted and Wasted each carry the time the car has been stalled. OnResetBustedTime has a
+        // separate event with no argument.
         if ( OnBustedTimeE != null )
-            OnBustedTimeE( car_speed );
+            OnBustedTimeE( stall_time );
     }
 
-    public static void OnWastedTime( float car_speed )
+    public static void OnWastedTime( float stall_time )
     {
         if ( OnWastedTimeE != null )
-            OnWastedTimeE( car_speed );
+            OnWastedTimeE( stall_time );
     }
 
     public static void OnResetBustedTime()

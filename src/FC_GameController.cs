@@ -3,16 +3,16 @@ using DG.Tweening;
 public class FC_GameController : MonoBehaviour {
 	Sequence startingViewSeq;
 	private void OnEnable () {
-		FC_Event.OnGameStartedE += HandleOnStartEnemySpawnerEngineE;
-		FC_Event.OnGameEndedE += HandleOnStopEnemySpawnerEngineE;
+		FC_Event.OnGameStartedE += HandleOnGameStartedE;
+		FC_Event.OnGameEndedE += HandleOnGameEndedE;
 	}
 
 	private void OnDisable () {
-		FC_Event.OnGameStartedE -= HandleOnStartEnemySpawnerEngineE;
-		FC_Event.OnGameEndedE -= HandleOnStopEnemySpawnerEngineE;
+		FC_Event.OnGameStartedE -= HandleOnGameStartedE;
+		FC_Event.OnGameEndedE -= HandleOnGameEndedE;
 	}
 
-	void HandleOnStartEnemySpawnerEngineE ()
+	void HandleOnGameStartedE ()
 	{
         // Kill any running sequence first so a repeated start can't fire a stale hide/show pair
         // over the new one.
@@ -30,7 +30,7 @@ public class FC_GameController : MonoBehaviour {
 		});
 	}
 
-	void HandleOnStopEnemySpawnerEngineE (DEATH_TYPE death_type)
+	void HandleOnGameEndedE (DEATH_TYPE death_type)
 	{
 		FC_Event.OnHandleUI_GamePlay_Hide();
 		FC_Event.OnHandleUI_GameOver_Show(death_type);

@@ -19,8 +19,8 @@ public class FC_PlayerCarMeshCreator : MonoBehaviour
         if (currentCarID != "Car_070" && currentCarID != "Car_071" && currentCarID != "Car_072") ChangeMaterialTo(_mat);
         else
         {
-            var mat = currentMesh.GetComponentInChildren<FC_MaterialSetter>();
-            mat.SetMaterialX();
+            var materialSetter = currentMesh.GetComponentInChildren<FC_MaterialSetter>();
+            materialSetter.SetMaterialX();
         }
     }
 
@@ -45,8 +45,8 @@ public class FC_PlayerCarMeshCreator : MonoBehaviour
         }
         else
         {
-            var mat = currentMesh.GetComponentInChildren<FC_MaterialSetter>();
-            mat.SetMaterialOn();
+            var materialSetter = currentMesh.GetComponentInChildren<FC_MaterialSetter>();
+            materialSetter.SetMaterialOn();
         }
     }
 

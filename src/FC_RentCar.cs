@@ -181,10 +181,10 @@ public class FC_RentCar : MonoBehaviour {
 		} );
 
 		// Runs after the last hide at 0.2 s, so the car stays visible while the window closes.
-		windowAnimationSeq.InsertCallback( 0.3f, OnAllWindowWHidden );
+		windowAnimationSeq.InsertCallback( 0.3f, OnAllWindowHidden );
 	}
 
-	void OnAllWindowWHidden(){
+	void OnAllWindowHidden(){
 		if(spawnPoint.childCount > 0 ){
 			Destroy(spawnPoint.GetChild(0).gameObject);
 		}
@@ -270,8 +270,8 @@ public class FC_RentCar : MonoBehaviour {
 
 		if(availableCar.Count>0){
 			// The upper bound is exclusive, so a list of 3 gives an index from 0 to 2.
-			int randomRent = UnityEngine.Random.Range(0,availableCar.Count);
-			return availableCar[randomRent].Car_ID;
+			int randomIndex = UnityEngine.Random.Range(0,availableCar.Count);
+			return availableCar[randomIndex].Car_ID;
 		}
 
 		return result;

@@ -237,8 +237,8 @@ public class FC_TankMotor : MonoBehaviour
 
         // Inside FixedUpdate, Time.deltaTime equals the fixed step. At speed 5 with a 0.02 s step,
         // the car moves 0.1 units per step.
-        Vector3 moveForce = transform.forward * currentSpeed * currentMoveDir * Time.deltaTime;
-        mRigid.MovePosition(mRigid.position + moveForce);
+        Vector3 moveStep = transform.forward * currentSpeed * currentMoveDir * Time.deltaTime;
+        mRigid.MovePosition(mRigid.position + moveStep);
     }
     private void HandleCarAcceleration()
     {
