@@ -226,7 +226,7 @@ public class FC_AnalyticController : MonoBehaviour
     /// <summary>
     /// Returns only the UTC hour, 0 to 23, not a timestamp.
     /// </summary>
-    private int GetUTC()
+    private int GetUTCHour()
     {
         return DateTime.UtcNow.Hour;
     }
@@ -254,7 +254,7 @@ public class FC_AnalyticController : MonoBehaviour
 
             string customEventName = "userIdentifier";
             var customEventParam = new Dictionary<string, object>();
-            customEventParam.Add("UTC", GetUTC());
+            customEventParam.Add("UTC", GetUTCHour());
             customEventParam.Add("logTime", GetEpochTime());
             customEventParam.Add("consDayCount", analyticSaveData.AnalyticSaveData_ConsecutiveDayCount);
             // EventCounter and CurrentPlayTimes each advance their counter when read. The debug
@@ -269,7 +269,7 @@ public class FC_AnalyticController : MonoBehaviour
             // logTime by a second.
             var msg = string.Format(
                 "T01\nUTC: {0}\nlogTime  {1}\nconsDayCount: {2}\neventCounter: {3}\ntimesSessionsToday: {4}\n",
-                GetUTC(), GetEpochTime(), analyticSaveData.AnalyticSaveData_ConsecutiveDayCount, eventsCounter,
+                GetUTCHour(), GetEpochTime(), analyticSaveData.AnalyticSaveData_ConsecutiveDayCount, eventsCounter,
                 analyticSaveData.AnalyticSaveData_PlaySessionToday);
             UI_AnalyticDebugWindow.Instance.DebugAnalytic(msg);
         }

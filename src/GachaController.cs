@@ -34,17 +34,17 @@ public class GachaController : MonoBehaviour
 	private Sequence waitTruckThenShowUI;
 
 	/// <summary>
-	/// These are weights, not percentages. chance is their sum, so 50/30/20 gives 100.
+	/// These are weights, not percentages. totalChance is their sum, so 50/30/20 gives 100.
 	/// </summary>
 	private float casualChance = 50f;
 	private float uniqueChance = 30f;
 	private float eliteChance = 20f;
 
-	private float chance;
+	private float totalChance;
 
 	private bool isCanPressVoucher = true;
 
-	private string carType = string.Empty;
+	private string carRarity = string.Empty;
 	private string carId = string.Empty;
 
 	void OnEnable()
@@ -61,7 +61,7 @@ public class GachaController : MonoBehaviour
 	void Start()
 	{
 		InitButtons();
-		chance = casualChance + eliteChance + uniqueChance;
+		totalChance = casualChance + eliteChance + uniqueChance;
 	}
 
 	void InitButtons()
@@ -198,13 +198,13 @@ public class GachaController : MonoBehaviour
 		gachaUI_blocker.SetActive(true);
 		FC_AudioController.Instance.OnButtonPress();
 
-		// GetGachaCar takes the coins and sets carType, which the voucher text below relies on.
+		// GetGachaCar takes the coins and sets carRarity, which the voucher text below relies on.
 		carId = GetGachaCar();
 
 		VoucherAnimatorList[index].AnimateVoucherToTop(OnVoucherScratchComplete);
 		FC_AudioController.Instance.OnPlayScratch();
 		isCanPressVoucher = false;
-		VoucherText[index].text = carType;
+		VoucherText[index].text = carRarity;
 		FC_Event.OnToogleBackKey(false);
 	}
 
@@ -284,27 +284,27 @@ public class GachaController : MonoBehaviour
 
 		// The float Range includes both ends. For example, 65 is above 50 but not above 80, so it
 		// gives Unique, while exactly 50 stays Casual.
-		float _chance = UnityEngine.Random.Range(0f, chance);
+		float roll = UnityEngine.Random.Range(0f, totalChance);
 
-		if (_chance > (casualChance + uniqueChance))
+		if (roll > (casualChance + uniqueChance))
 		{
-			carType = GameParam.Elite;
+			carRarity = GameParam.Elite;
 		}
-		else if (_chance > casualChance)
+		else if (roll > casualChance)
 		{
-			carType = GameParam.Unique;
+			carRarity = GameParam.Unique;
 		}
 		else
 		{
-			carType = GameParam.Casual;
+			carRarity = GameParam.Casual;
 		}
 
 		// Cars unlocked by installing apps are excluded. If no car has the rolled rarity, the list
 		// is empty and indexing it throws.
-		int l = PlayerProgress.Instance.AvailableCars.Count;
-		for (int i = 0; i < l; i++)
+		int carCount = PlayerProgress.Instance.AvailableCars.Count;
+		for (int i = 0; i < carCount; i++)
 		{
-			if (PlayerProgress.Instance.AvailableCars[i].Car_Rarity == carType
+			if (PlayerProgress.Instance.AvailableCars[i].Car_Rarity == carRarity
 			    && PlayerProgress.Instance.AvailableCars[i].Car_Unlock_Case != CAR_UNLOCK_CASE.INSTALL_APPS)
 			{
 				carList.Add(PlayerProgress.Instance.AvailableCars[i]);

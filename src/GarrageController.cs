@@ -42,9 +42,9 @@ public class GarrageController : MonoBehaviour
 		FC_Event.OnCarUnlockE -= HandleOnCarUnlockE;
 	}
 
-	void HandleOnCarUnlockE (string car_type)
+	void HandleOnCarUnlockE (string car_id)
 	{
-		UpdateUI (car_type);
+		UpdateUI (car_id);
 	}
 
 	void Start ()
@@ -56,7 +56,7 @@ public class GarrageController : MonoBehaviour
 		btn_UseOrBuy.onClick.AddListener (_OnUseOrBuyCar);
 		btn_close.onClick.AddListener (_OnBackToMain);
 		if (btnDebugUnlockAll) {
-			btnDebugUnlockAll.onClick.AddListener (OnDeubLockUnlockAll);
+			btnDebugUnlockAll.onClick.AddListener (OnDebugLockUnlockAll);
 		}
 	}
 
@@ -66,7 +66,7 @@ public class GarrageController : MonoBehaviour
 		FC_SceneManager.Instance.GoToScene (Views.VIEW_MAIN_GAME);
 	}
 
-	void OnDeubLockUnlockAll ()
+	void OnDebugLockUnlockAll ()
 	{
 		FC_AudioController.Instance.OnButtonPress ();
 		if (carList.isLockAll) {

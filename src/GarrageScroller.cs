@@ -34,14 +34,14 @@ public class GarrageScroller : MonoBehaviour, IEventSystemHandler, IBeginDragHan
 	public bool isCanSnap;
 	public bool isFirstTime = true;
 
-	Vector3 dir;
+	Vector3 rayEnd;
 	RaycastHit hit;
 
 
 	void Start ()
 	{
-		dir = carRayOrigin.position;
-		dir.z = 5;
+		rayEnd = carRayOrigin.position;
+		rayEnd.z = 5;
 	}
 
 	void OnEnable ()
@@ -126,8 +126,8 @@ public class GarrageScroller : MonoBehaviour, IEventSystemHandler, IBeginDragHan
 
 	void HandleMainSelectedCar ()
 	{
-		Debug.DrawLine (carRayOrigin.position, dir, Color.green);
-		if (Physics.Linecast (carRayOrigin.position, dir, out hit, targetMask)) {
+		Debug.DrawLine (carRayOrigin.position, rayEnd, Color.green);
+		if (Physics.Linecast (carRayOrigin.position, rayEnd, out hit, targetMask)) {
 			if (hit.collider != centerCar) {
 				if (centerCar) {
 					centerCar.transform.DOScale (Vector3.one, 0.2f);

@@ -51,13 +51,13 @@ public class InitData : MonoBehaviour {
 	/// </summary>
 	/// <param name="e">Event parameter.</param>
 	UniRx.IObservable<Unit> InitTT(EventParam e){        
-        return Observable.Create<Unit>(arg =>{
+        return Observable.Create<Unit>(observer =>{
 			DebugInit("InitTTCore");
 			// Both callback arguments are ignored, so the queue moves on even when init fails.
-			TTCore.Init(( bool arg1, System.Exception arg2) => {
+			TTCore.Init(( bool success, System.Exception error) => {
 				DebugInit("Init TTCore finish");
-				arg.OnNext(Unit.Default);
-				arg.OnCompleted();
+				observer.OnNext(Unit.Default);
+				observer.OnCompleted();
 			});
             // Nothing is unhooked on dispose, so the SDK callback can still fire after a timeout.
             return Disposable.Empty;
@@ -66,21 +66,21 @@ public class InitData : MonoBehaviour {
 	}
 
 	UniRx.IObservable<Unit> WaitForLogin(EventParam e){        
-		return Observable.Create<Unit>(arg =>{
+		return Observable.Create<Unit>(observer =>{
 			DebugInit("WaitLogin");
 			// Finishes only if the event fires after this handler is added; otherwise the 10
 			// second timeout moves the queue on. The handler is never removed.
 			KadoSaku.Api.KS.Authentication.onAutoLoginCompleteEvent += (IActionResult result) => {
 				DebugInit("WaitLogin complete");
-				arg.OnNext(Unit.Default);
-				arg.OnCompleted();
+				observer.OnNext(Unit.Default);
+				observer.OnCompleted();
 			};
 			return Disposable.Empty;
 		});
 	}
 
 	UniRx.IObservable<Unit> DownloadAchievementList(EventParam e){        
-		return Observable.Create<Unit>(arg =>{
+		return Observable.Create<Unit>(observer =>{
 			DebugInit("Get Achievement List");
 			KadoSaku.Api.KS.Achievement.GetAchievementList(new KadoSaku.Api.KadoSakuDelegate<IAchievementListResult>((IAchievementListResult result) =>
 				{
@@ -88,15 +88,15 @@ public class InitData : MonoBehaviour {
 					if (result.Error == null) {
 						PlatformController.instance.SetUpAchievementList = result.AchievementList;
 					}
-					arg.OnNext(Unit.Default);
-					arg.OnCompleted();
+					observer.OnNext(Unit.Default);
+					observer.OnCompleted();
 				}));
 			return Disposable.Empty;
 		});
 	}
 
 	UniRx.IObservable<Unit> DownloadAnnouncement(EventParam e){        
-		return Observable.Create<Unit>(arg =>{
+		return Observable.Create<Unit>(observer =>{
 			DebugInit("DownloadAnnouncement");
 			KS.Mail.CheckAnnouncements(new KadoSakuDelegate<IMailResult>((IMailResult result) =>
 				{
@@ -107,8 +107,8 @@ public class InitData : MonoBehaviour {
 						PlatformController.mailResult = result;
 					}
 					DebugInit("DownloadAnnouncement complete");
-					arg.OnNext(Unit.Default);
-					arg.OnCompleted();
+					observer.OnNext(Unit.Default);
+					observer.OnCompleted();
 				}));
 			return Disposable.Empty;
 		});

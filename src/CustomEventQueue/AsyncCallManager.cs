@@ -162,7 +162,7 @@ namespace CustomEventQueue {
 
                 // OnQueueCompleted runs whether the last call succeeded or failed; with no
                 // subscribers it never runs.
-                QueueAsync(queueAsyncList[queueAsyncList.Count-1], customEvent, (bool obj) =>
+                QueueAsync(queueAsyncList[queueAsyncList.Count-1], customEvent, (bool isSuccess) =>
                     {
                         if (OnQueueCompleted != null) OnQueueCompleted();
                         Debug.Log("<color=orange>" + Eventname + " Event Queue Finished</color>");

@@ -161,7 +161,7 @@ public class GarageGachaTests
 		var gacha = Object.FindObjectOfType<GachaController>();
 		const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
 		MethodInfo draw = typeof(GachaController).GetMethod("GetGachaCar", own);
-		FieldInfo drawnRarity = typeof(GachaController).GetField("carType", own);
+		FieldInfo drawnRarity = typeof(GachaController).GetField("carRarity", own);
 
 		var counts = new Dictionary<string, int>();
 		for (int i = 0; i < 1000; i++)
